@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace BriviRo
+{
+    public partial class App : Application
+    {
+    }
+}
