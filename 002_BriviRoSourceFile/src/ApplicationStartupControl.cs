@@ -13,6 +13,30 @@ using FreeEcho.StartupControl;
 namespace BriviRo.SourceFile
 {
     /// <summary>
+    /// 登録状態
+    /// </summary>
+    public enum STARTUP_STATE
+    {
+        /// <summary>有効</summary>
+        VALIDITY,
+        /// <summary>Windows標準の無効</summary>
+        CANCEL,
+        /// <summary>ソフトウェアの無効 (システムから削除し、リストには残す)</summary>
+        APPLICATION_CANCEL,
+        /// <summary>存在しない</summary>
+        NOT_PRESENT,
+    }
+
+    /// <summary>
+    /// ライブラリの登録場所 (0 から 7) 以外の登録場所
+    /// </summary>
+    public enum APPLICATION_REGISTER_PLACE
+    {
+        /// <summary>ソフトウェアで実行</summary>
+        APPLICATION_STARTUP = 100,
+    }
+
+    /// <summary>
     /// Library entry extended with per-program fields. RegisterState becomes a three-way
     /// STARTUP_STATE instead of the library's bool.
     /// </summary>

@@ -35,6 +35,16 @@ namespace BriviRo.SourceFile
         public static readonly string m_bulletin_board_website_url = "http://bulletin-board.example/";
         public static readonly string m_update_check_url = "https://drive.google.com/uc?id=UPDATE_CHECK_FILE_ID";
         public static readonly string m_e_mail_address = "support@software-site.example";
+        // 登録場所の値 (StartupAdditionModifyWindow が各登録場所に付ける値)
+        public const int m_value_startup_folder_connection_user = 0;
+        public const int m_value_startup_folder_all_users = 1;
+        public const int m_value_registry_connection_user = 2;
+        public const int m_value_registry_next_time_only_connection_user = 3;
+        public const int m_value_registry_32_bits_all_user = 4;
+        public const int m_value_registry_next_time_only_all_user = 5;
+        public const int m_value_registry_64_bits_connection_user = 6;
+        public const int m_value_registry_next_time_only_64_bits_connection_user = 7;
+        public const int m_value_ownapp_register = 100;
     }
 	
 	public class CommonFunction

@@ -916,13 +916,13 @@ namespace BriviRo.SourceFile
                             textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_size_when_executed + " : ";
                             switch (application_startup_information.WindowState)
                             {
-                                case WINDOW_STATE.NORMAL_WINDOW:
+                                case WINDOW_STATE.NORMAL:
                                     textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_normal_window;
                                     break;
-                                case WINDOW_STATE.MINIMIZE:
+                                case WINDOW_STATE.MINIMIZED:
                                     textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_minimize;
                                     break;
-                                case WINDOW_STATE.MAXIMIZE:
+                                case WINDOW_STATE.MAXIMIZED:
                                     textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_maximize;
                                     break;
                             }

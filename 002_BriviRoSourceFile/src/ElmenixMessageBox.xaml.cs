@@ -269,4 +269,33 @@ namespace BriviRo.SourceFile
             return elmenix_message_box_result;
         }
     }
+
+    //
+    // MessageBoxで使う戻り値。
+    //
+    public enum ElmenixMessageBoxResult
+    {
+        /// <summary>
+        /// CANCEL also stands for a box closed without a button or one that failed to build.
+        /// </summary>
+        OK,
+        YES,
+        NO,
+        CANCEL,
+    }
+
+    //
+    // MessageBoxに使いたいボタンを指定するための列挙型。
+    //
+    public enum ElmenixMessageBoxButton
+    {
+        /// <summary>
+        /// NONE shows no buttons, so only the title bar can close the box.
+        /// </summary>
+        NONE,
+        OK,
+        YES_NO,
+        YES_CANCEL,
+        YES_NO_CANCEL,
+    }
 }

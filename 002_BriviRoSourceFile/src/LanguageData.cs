@@ -13,6 +13,24 @@ using System.Xml;
 namespace BriviRo.SourceFile
 {
     /// <summary>
+    /// 読み込む言語データ (ビットフラグ)
+    /// </summary>
+    [Flags]
+    public enum READ_LANGUAGE
+    {
+        /// <summary>全ての場所で使うもの</summary>
+        all_place = 1,
+        /// <summary>BriviRo のもの</summary>
+        ksc = 2,
+        /// <summary>ElviNo のもの</summary>
+        kscas = 4,
+        /// <summary>BriviRo が使うもの</summary>
+        BRIVIRO = all_place | ksc,
+        /// <summary>全て (ElviNo が使うもの)</summary>
+        KSC_KSCAS_ALL_P = all_place | ksc | kscas,
+    }
+
+    /// <summary>
     /// 多言語データ
     /// </summary>
     public class LanguageData

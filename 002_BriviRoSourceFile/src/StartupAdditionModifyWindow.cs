@@ -260,7 +260,7 @@ namespace BriviRo.SourceFile
                             case WINDOW_STATE.MINIMIZED:
                                 comboBox_execution_time_size.SelectedIndex = 1;
                                 break;
-                            case WINDOW_STATE.MAXIMISED:
+                            case WINDOW_STATE.MAXIMIZED:
                                 comboBox_execution_time_size.SelectedIndex = 2;
                                 break;
                         }
@@ -648,7 +648,7 @@ namespace BriviRo.SourceFile
                 combo_box_item_content = (string)((ComboBoxItem)comboBox_execution_time_size.SelectedItem).Content;
                 if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_normal_window) { asi.WindowState = WINDOW_STATE.NORMAL; }
                 else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_minimize) { asi.WindowState = WINDOW_STATE.MINIMIZED; }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_maximize) { asi.WindowState = WINDOW_STATE.MAXIMISED; }
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_maximize) { asi.WindowState = WINDOW_STATE.MAXIMIZED; }
 
                 // Copies the switch state even when the administrator panel is disabled.
                 if (false == switch_button_run_administrator.Validity) { asi.m_run_administrator = false; }

@@ -109,7 +109,7 @@ namespace ElviNo.SourceFile
                         {
                             // In the time method the bar counts seconds. Maximum is the longest
                             // delay among entries whose RegisterPlace is 100 and whose state is
-                            // TRUE, and each one-second tick adds 1. For example, delays of 0:05
+                            // VALIDITY, and each one-second tick adds 1. For example, delays of 0:05
                             // and 1:30 give Maximum 90.
                             case WAIT_METHOD.TIME:
                                 //タイマーの初期化。
@@ -125,7 +125,7 @@ namespace ElviNo.SourceFile
                                 {
                                     //登録箇所がアプリケーションの起動箇所で、起動状態が起動する場合。
                                     if ((100 == asi.RegisterPlace) &&
-                                        (STARTUP_STATE.TRUE == asi.RegisterState))
+                                        (STARTUP_STATE.VALIDITY == asi.RegisterState))
                                     {
                                         //最大値取得。
                                         if (progress_bar_application_startup.Maximum < ((asi.m_wait_minute * 60) + asi.m_wait_second))
@@ -137,7 +137,7 @@ namespace ElviNo.SourceFile
                             break;
                             // In the processor and idle methods the bar counts entries instead.
                             // Maximum is the number of entries whose RegisterPlace is 100 and
-                            // whose state is TRUE, and each launch adds 1.
+                            // whose state is VALIDITY, and each launch adds 1.
                             case WAIT_METHOD.CPU_USE_RATE:
                                 //CPU使用率用のタイマーの初期化。
                                 m_performance_counter = new PerformanceCounter("Processor", "% Processor Time", "_Total", ".");
@@ -154,7 +154,7 @@ namespace ElviNo.SourceFile
                                 {
                                     //登録箇所がアプリケーションの起動箇所で、起動状態が起動する場合。
                                     if ((100 == asi.RegisterPlace) &&
-                                        (STARTUP_STATE.TRUE == asi.RegisterState))
+                                        (STARTUP_STATE.VALIDITY == asi.RegisterState))
                                     {
                                         //起動アプリケーション数を＋１する。
                                         wait_time++;
@@ -177,7 +177,7 @@ namespace ElviNo.SourceFile
                                 {
                                     //登録箇所がアプリケーションの起動箇所で、起動状態が起動する場合。
                                     if ((100 == asi.RegisterPlace) &&
-                                        (STARTUP_STATE.TRUE == asi.RegisterState))
+                                        (STARTUP_STATE.VALIDITY == asi.RegisterState))
                                     {
                                         //起動アプリケーション数を＋１する。
                                         wait_time++;
@@ -237,7 +237,7 @@ namespace ElviNo.SourceFile
         //
         private void Button_run_now_Click(object sender, RoutedEventArgs e)
         {
-            // Launches every entry whose state is TRUE and that has not run yet, in list order,
+            // Launches every entry whose state is VALIDITY and that has not run yet, in list order,
             // without checking RegisterPlace. It then closes the window whether or not an error
             // occurred.
             try
@@ -249,7 +249,7 @@ namespace ElviNo.SourceFile
                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                 {
                     //起動状態が起動する、かつ実行済みじゃない。
-                    if ((STARTUP_STATE.TRUE == asi.RegisterState) &&
+                    if ((STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                         (false == asi.m_execution_completion))
                     {
                         //アプリケーションの起動。
@@ -325,7 +325,7 @@ namespace ElviNo.SourceFile
                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                 {
                     //起動状態が起動する、起動完了していない、起動時間経過済みの場合のみ。
-                    if ((STARTUP_STATE.TRUE == asi.RegisterState) &&
+                    if ((STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                         (false == asi.m_execution_completion) &&
                         ((asi.m_wait_minute * 60) + asi.m_wait_second <= wait_time))
                     {
@@ -378,7 +378,7 @@ namespace ElviNo.SourceFile
                     foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                     {
                         //起動状態が起動する、かつ実行済みじゃない。
-                        if ((STARTUP_STATE.TRUE == asi.RegisterState) &&
+                        if ((STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                             (false == asi.m_execution_completion))
                         {
                             //アプリケーションの起動。
@@ -427,7 +427,7 @@ namespace ElviNo.SourceFile
                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                 {
                     //起動状態が起動する、かつ実行済みじゃない。
-                    if ((STARTUP_STATE.TRUE == asi.RegisterState) &&
+                    if ((STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                         (false == asi.m_execution_completion))
                     {
                         //アプリケーションの起動。アイドルなるまで待つ付き。
@@ -506,17 +506,17 @@ namespace ElviNo.SourceFile
                     switch (asi.WindowState)
                     {
                         // Any other WindowState leaves WindowStyle at its default of Normal.
-                        case EvbeRix.StartupControl.WINDOW_STATE.MAXIMIZED:
+                        case FreeEcho.StartupControl.WINDOW_STATE.MAXIMIZED:
                             //最大化で開始
                             process.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
                             break;
 
-                        case EvbeRix.StartupControl.WINDOW_STATE.MINIMIZED:
+                        case FreeEcho.StartupControl.WINDOW_STATE.MINIMIZED:
                             //最小化で開始
                             process.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
                             break;
 
-                        case EvbeRix.StartupControl.WINDOW_STATE.NORMAL:
+                        case FreeEcho.StartupControl.WINDOW_STATE.NORMAL:
                             //通常サイズで開始
                             process.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
                             break;
@@ -542,37 +542,5 @@ namespace ElviNo.SourceFile
                 MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_all_place.m_an_error_occurred, ElmenixMessageBoxButton.OK);
             }
         }
-    }
-
-
-
-
-    //
-    // MessageBoxで使う戻り値。
-    //
-    public enum ElmenixMessageBoxResult
-    {
-        /// <summary>
-        /// CANCEL also stands for a box closed without a button or one that failed to build.
-        /// </summary>
-        OK,
-        YES,
-        NO,
-        CANCEL,
-    }
-
-    //
-    // MessageBoxに使いたいボタンを指定するための列挙型。
-    //
-    public enum ElmenixMessageBoxButton
-    {
-        /// <summary>
-        /// NONE shows no buttons, so only the title bar can close the box.
-        /// </summary>
-        NONE,
-        OK,
-        YES_NO,
-        YES_CANCEL,
-        YES_NO_CANCEL,
     }
 }
