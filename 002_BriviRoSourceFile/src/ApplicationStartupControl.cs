@@ -119,8 +119,8 @@ namespace BriviRo.SourceFile
             bool result = false;
             try
             {
-                // Counts the entries passed. It steps back one on the first entry with a greater
-                // place, or with the same place and a case-insensitively equal name.
+                // Counts the entries passed, up to the first entry with a greater place, or with
+                // the same place and a case-insensitively equal name, and inserts in front of it.
                 int insert_pos = 0;
                 bool is_register = false;
                 if ((int)APPLICATION_REGISTER_PLACE.APPLICATION_STARTUP == register_asi.RegisterPlace)
@@ -139,22 +139,18 @@ namespace BriviRo.SourceFile
                         {
                             if (string.Equals(asi.RegisterName, register_asi.RegisterName, StringComparison.CurrentCultureIgnoreCase))
                             {
-                                --insert_pos;
                                 break;
                             }
                         }
-                        // Example: places [0, 1, 2] with a new place-1 entry give 0 to 1, 1 to 2,
-                        // then place 2 is greater, so the count drops to 1 and the entry is
-                        // inserted at index 1.
+                        // Example: places [0, 2] with a new place-1 entry count 1 for place 0,
+                        // then place 2 is greater, so the entry is inserted at index 1.
                         if (register_asi.RegisterPlace < asi.RegisterPlace)
                         {
-                            --insert_pos;
                             break;
                         }
                         ++insert_pos;
                     }
-                    // A greater place on the very first entry leaves -1, which is clamped to the
-                    // front. An empty list never enters the loop and also inserts at 0.
+                    // An empty list never enters the loop and inserts at 0.
                     if (insert_pos < 0)
                     {
                         insert_pos = 0;
@@ -355,18 +351,21 @@ namespace BriviRo.SourceFile
         }
         /// <summary>
         /// Orders by place ascending and then by name using culture-aware CompareTo. Two
-        /// APPLICATION_STARTUP entries compare equal, so their names are ignored.
+        /// APPLICATION_STARTUP entries keep the order they had (ElviNo's launch order), so their
+        /// names are ignored.
         /// </summary>
         public static void SortStartup(ref List<ApplicationStartupInformation> application_startup_information)
         {
             try
             {
+                // List.Sort is not stable, so the earlier order is compared explicitly.
+                List<ApplicationStartupInformation> before_sort = new List<ApplicationStartupInformation>(application_startup_information);
                 application_startup_information.Sort((data1, data2) =>
                 {
                     int result;
                     if ((int)APPLICATION_REGISTER_PLACE.APPLICATION_STARTUP == data1.RegisterPlace && (int)APPLICATION_REGISTER_PLACE.APPLICATION_STARTUP == data2.RegisterPlace)
                     {
-                        result = 0;
+                        result = before_sort.IndexOf(data1).CompareTo(before_sort.IndexOf(data2));
                     }
                     else
                     {

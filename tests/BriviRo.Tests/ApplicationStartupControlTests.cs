@@ -50,6 +50,30 @@ namespace BriviRo.Tests
         }
 
         [Fact]
+        public void RegisterStartupPutsTheEntryAtItsSortedPlaceAndIntoTheSystem()
+        {
+            m_list.AddRange(new[] { Entry(0, "a"), Entry(3, "c"), Entry(100, "own") });
+
+            Assert.True(ApplicationStartupControl.RegisterStartup(ref m_list, Entry(2, m_name)));
+            Assert.Equal(new[] { "a", m_name, "c", "own" }, m_list.Select(asi => asi.RegisterName));
+            StartupInformation si = Assert.Single(InSystem(m_name));
+            Assert.Equal(STARTUP_REGISTER_PLACE.REGISTRY_CONNECTION_USER, si.RegisterPlace);
+            Assert.Equal("C:\\Program Files\\Tool\\" + m_name + ".exe", si.FullPath);
+            Assert.Equal("/x \"y z\"", si.Parameter);
+            Assert.True(si.RegisterState);
+
+            // 同じ場所の同じ名前 (大文字小文字は問わない) の前に入る
+            Assert.True(ApplicationStartupControl.RegisterStartup(ref m_list, Entry(2, m_name.ToUpper())));
+            Assert.Equal(new[] { 0, 2, 2, 3, 100 }, m_list.Select(asi => asi.RegisterPlace));
+            Assert.Equal(m_name.ToUpper(), m_list[1].RegisterName);
+
+            // ソフトウェアで実行する項目は一覧だけに入る
+            Assert.True(ApplicationStartupControl.RegisterStartup(ref m_list, Entry(100, "own 2")));
+            Assert.Equal("own 2", m_list.Last().RegisterName);
+            Assert.Empty(InSystem("own 2"));
+        }
+
+        [Fact]
         public void DisabledEntriesKeepTheirStateAcrossRenewal()
         {
             ApplicationStartupControl.RegisterStartup(ref m_list, Entry(2, m_name));
@@ -102,6 +126,27 @@ namespace BriviRo.Tests
             Assert.Empty(InList(m_name));
             Assert.False(ApplicationStartupControl.DeleteStartup(ref m_list, 0, m_name));
             Assert.Equal(new[] { "first renamed", "second" }, m_list.Select(asi => asi.RegisterName));
+        }
+
+        [Fact]
+        public void SortingOrdersByPlaceThenNameAndKeepsTheOwnEntriesLaunchOrder()
+        {
+            string[] launch_order = { "m", "b", "x", "a", "k" };
+            for (int index = 0; index < 20; index++)
+            {
+                m_list.Add(Entry(index % 3, "system " + (char)('t' - index)));
+            }
+            foreach (string name in launch_order)
+            {
+                m_list.Insert(7, Entry(100, name));
+            }
+            launch_order = launch_order.Reverse().ToArray();
+
+            ApplicationStartupControl.SortStartup(ref m_list);
+
+            Assert.Equal(launch_order, m_list.Skip(20).Select(asi => asi.RegisterName));
+            List<ApplicationStartupInformation> system = m_list.Take(20).ToList();
+            Assert.Equal(system.OrderBy(asi => asi.RegisterPlace).ThenBy(asi => asi.RegisterName), system);
         }
 
         [Fact]
