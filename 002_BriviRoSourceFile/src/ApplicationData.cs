@@ -27,13 +27,14 @@ namespace BriviRo.SourceFile
         /// <summary>
         /// Renames every .ini file in the setting folder to the current setting extension. The try
         /// wraps the whole loop, so if one rename fails (for example because the target name
-        /// already exists), the remaining files are left unrenamed.
+        /// already exists), the remaining files are left unrenamed. Without a setting folder (the
+        /// first start) GetFiles throws on the null path, so nothing is renamed.
         /// </summary>
         public void ChangeExtension()
         {
             try
             {
-                foreach (string file_name in System.IO.Directory.GetFiles(GetSettingFolderPath() + "\\", "*.ini"))
+                foreach (string file_name in System.IO.Directory.GetFiles(GetSettingFolderPath(), "*.ini"))
                 {
                     System.IO.File.Move(file_name, System.IO.Path.ChangeExtension(file_name, CommonData.m_setting_file_extension));
                 }
