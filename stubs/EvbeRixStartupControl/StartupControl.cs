@@ -392,22 +392,14 @@ namespace FreeEcho.StartupControl
         private static string GetStartupFolder(STARTUP_REGISTER_PLACE register_place)
         {
             string startup_folder = null;
-            switch (register_place)
+            if (register_place <= STARTUP_REGISTER_PLACE.STARTUP_FOLDER_ALL_USERS)
             {
-                case STARTUP_REGISTER_PLACE.STARTUP_FOLDER_CONNECTION_USER:
-                    startup_folder = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
-                    if (string.IsNullOrEmpty(startup_folder))
-                    {
-                        startup_folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Microsoft\\Windows\\Start Menu\\Programs\\Startup";
-                    }
-                    break;
-                case STARTUP_REGISTER_PLACE.STARTUP_FOLDER_ALL_USERS:
-                    startup_folder = Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup);
-                    if (string.IsNullOrEmpty(startup_folder))
-                    {
-                        startup_folder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Microsoft\\Windows\\Start Menu\\Programs\\Startup";
-                    }
-                    break;
+                bool all_users = (STARTUP_REGISTER_PLACE.STARTUP_FOLDER_ALL_USERS == register_place);
+                startup_folder = Environment.GetFolderPath(all_users ? Environment.SpecialFolder.CommonStartup : Environment.SpecialFolder.Startup);
+                if (string.IsNullOrEmpty(startup_folder))
+                {
+                    startup_folder = Environment.GetFolderPath(all_users ? Environment.SpecialFolder.CommonApplicationData : Environment.SpecialFolder.ApplicationData) + "\\Microsoft\\Windows\\Start Menu\\Programs\\Startup";
+                }
             }
             return startup_folder;
         }
