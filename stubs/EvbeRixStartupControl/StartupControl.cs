@@ -184,9 +184,10 @@ namespace FreeEcho.StartupControl
                             {
                                 foreach (string link_file_path in Directory.GetFiles(startup_folder, "*" + m_link_file_extension))
                                 {
-                                    string[] lines = File.ReadAllLines(link_file_path);
-                                    if (4 <= lines.Length)
+                                    // このスタブの形式でないファイルは読まない
+                                    try
                                     {
+                                        string[] lines = File.ReadAllLines(link_file_path);
                                         StartupInformation si = new StartupInformation();
                                         si.RegisterName = Path.GetFileNameWithoutExtension(link_file_path);
                                         si.LinkFileFullPath = link_file_path;
@@ -195,6 +196,9 @@ namespace FreeEcho.StartupControl
                                         si.WorkingDirectory = lines[2];
                                         si.WindowState = (WINDOW_STATE)Enum.Parse(typeof(WINDOW_STATE), lines[3]);
                                         startup_information.Add(ReadApproved(si, register_place));
+                                    }
+                                    catch
+                                    {
                                     }
                                 }
                             }
