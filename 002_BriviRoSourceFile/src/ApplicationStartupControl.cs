@@ -201,7 +201,8 @@ namespace BriviRo.SourceFile
         /// An old entry at a library place is deleted and nulled first. If both the old and the new
         /// entries are APPLICATION_STARTUP, the new object replaces the old one at its index,
         /// matched by reference. Every other case deletes whatever remains and re-registers the new
-        /// entry, which also places it in sorted order.
+        /// entry, which also places it in sorted order. The result is that of the replacement or of
+        /// the re-registration, so a failed registration (the old entry already gone) returns false.
         /// </summary>
         public static bool ModifyStartup(ref List<ApplicationStartupInformation> application_startup_information, ApplicationStartupInformation before_asi, ApplicationStartupInformation after_asi)
         {
@@ -220,6 +221,7 @@ namespace BriviRo.SourceFile
                         if (application_startup_information[pos] == before_asi)
                         {
                             application_startup_information[pos] = after_asi;
+                            result = true;
                             break;
                         }
                     }
@@ -231,7 +233,7 @@ namespace BriviRo.SourceFile
                         DeleteStartup(ref application_startup_information, before_asi.RegisterPlace, before_asi.RegisterName);
                         before_asi = null;
                     }
-                    RegisterStartup(ref application_startup_information, after_asi);
+                    result = RegisterStartup(ref application_startup_information, after_asi);
                 }
             }
             catch
@@ -241,7 +243,8 @@ namespace BriviRo.SourceFile
         }
         /// <summary>
         /// Acts only on the first entry matching place and exact name. For library places the
-        /// stored state changes only when the library call reports success.
+        /// stored state changes only when the library call reports success, and that is the result;
+        /// list-only entries always succeed.
         /// </summary>
         public static bool ValidityInvalidStartup(ref List<ApplicationStartupInformation> application_startup_information, int register_place, string register_name, STARTUP_STATE startup_state)
         {
@@ -296,12 +299,14 @@ namespace BriviRo.SourceFile
                                 default:
                                     break;
                             }
+                            result = is_done;
                         }
                         else if ((int)APPLICATION_REGISTER_PLACE.APPLICATION_STARTUP == register_place)
                         {
                             // List-only entries just take the requested state, with no library
                             // call.
                             asi.RegisterState = startup_state;
+                            result = true;
                         }
                         break;
                     }
@@ -343,6 +348,7 @@ namespace BriviRo.SourceFile
                 application_startup_information.Clear();
                 application_startup_information = new_asi;
                 SortStartup(ref application_startup_information);
+                result = true;
             }
             catch
             {

@@ -78,8 +78,8 @@ namespace BriviRo.Tests
         {
             ApplicationStartupControl.RegisterStartup(ref m_list, Entry(2, m_name));
 
-            ApplicationStartupControl.ValidityInvalidStartup(ref m_list, 2, m_name, STARTUP_STATE.CANCEL);
-            ApplicationStartupControl.RenewalStartup(ref m_list);
+            Assert.True(ApplicationStartupControl.ValidityInvalidStartup(ref m_list, 2, m_name, STARTUP_STATE.CANCEL));
+            Assert.True(ApplicationStartupControl.RenewalStartup(ref m_list));
             Assert.Equal(STARTUP_STATE.CANCEL, Assert.Single(InList(m_name)).RegisterState);
             Assert.False(Assert.Single(InSystem(m_name)).RegisterState);
 
@@ -88,14 +88,16 @@ namespace BriviRo.Tests
             Assert.Equal(STARTUP_STATE.VALIDITY, Assert.Single(InList(m_name)).RegisterState);
 
             // ソフトウェアの無効：システムからは消え、一覧には残る
-            ApplicationStartupControl.ValidityInvalidStartup(ref m_list, 2, m_name, STARTUP_STATE.APPLICATION_CANCEL);
+            Assert.True(ApplicationStartupControl.ValidityInvalidStartup(ref m_list, 2, m_name, STARTUP_STATE.APPLICATION_CANCEL));
             Assert.Empty(InSystem(m_name));
             ApplicationStartupControl.RenewalStartup(ref m_list);
             Assert.Equal(STARTUP_STATE.APPLICATION_CANCEL, Assert.Single(InList(m_name)).RegisterState);
 
-            ApplicationStartupControl.ValidityInvalidStartup(ref m_list, 2, m_name, STARTUP_STATE.VALIDITY);
+            Assert.True(ApplicationStartupControl.ValidityInvalidStartup(ref m_list, 2, m_name, STARTUP_STATE.VALIDITY));
             ApplicationStartupControl.RenewalStartup(ref m_list);
             Assert.Equal(STARTUP_STATE.VALIDITY, Assert.Single(InList(m_name)).RegisterState);
+            // 有効な項目を有効にしても、状態は変わらない
+            Assert.False(ApplicationStartupControl.ValidityInvalidStartup(ref m_list, 2, m_name, STARTUP_STATE.VALIDITY));
             Assert.Equal("/x \"y z\"", Assert.Single(InSystem(m_name)).Parameter);
         }
 
@@ -108,17 +110,17 @@ namespace BriviRo.Tests
             ApplicationStartupControl.RegisterStartup(ref m_list, Entry(2, m_name));
 
             // レジストリからソフトウェアで実行へ
-            ApplicationStartupControl.ModifyStartup(ref m_list, InList(m_name)[0], Entry(100, m_name));
+            Assert.True(ApplicationStartupControl.ModifyStartup(ref m_list, InList(m_name)[0], Entry(100, m_name)));
             Assert.Empty(InSystem(m_name));
             Assert.Equal(100, Assert.Single(InList(m_name)).RegisterPlace);
 
             // ソフトウェアで実行する項目同士は、その場で置き換わる (起動順を保つ)
             ApplicationStartupInformation renamed = Entry(100, "first renamed");
-            ApplicationStartupControl.ModifyStartup(ref m_list, first, renamed);
+            Assert.True(ApplicationStartupControl.ModifyStartup(ref m_list, first, renamed));
             Assert.Same(renamed, m_list[0]);
 
             // ソフトウェアで実行からスタートアップフォルダへ
-            ApplicationStartupControl.ModifyStartup(ref m_list, InList(m_name)[0], Entry(0, m_name));
+            Assert.True(ApplicationStartupControl.ModifyStartup(ref m_list, InList(m_name)[0], Entry(0, m_name)));
             Assert.Equal(STARTUP_REGISTER_PLACE.STARTUP_FOLDER_CONNECTION_USER, Assert.Single(InSystem(m_name)).RegisterPlace);
 
             Assert.True(ApplicationStartupControl.DeleteStartup(ref m_list, 0, m_name));
