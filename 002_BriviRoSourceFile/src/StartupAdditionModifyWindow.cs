@@ -433,12 +433,12 @@ namespace BriviRo.SourceFile
                     if (null == m_selected_application_startup_information)
                     {
                         // 追加モード
-                        ApplicationStartupControl.RegisterStartup(ref m_application_data.m_setting_data.m_application_startup_information, asi);
+                        bool is_done = ApplicationStartupControl.RegisterStartup(ref m_application_data.m_setting_data.m_application_startup_information, asi);
                         // ソフトウェアの設定に登録を行ったのでソフトウェアの設定を有効にしておく
                         ApplicationStartupControl.ValidityInvalidStartup(ref m_application_data.m_setting_data.m_application_startup_information, asi.RegisterPlace, asi.RegisterName, STARTUP_STATE.VALIDITY);
-                        // The entry has been registered and set to VALIDITY; the confirmation
-                        // appears before the dialog closes below.
-                        MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_added, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                        // The entry has been registered and set to VALIDITY; the confirmation, or the
+                        // error when the registration failed, appears before the dialog closes below.
+                        MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, (true == is_done) ? m_application_data.m_language_data.m_language_data_ksc.m_added : m_application_data.m_language_data.m_language_data_all_place.m_an_error_occurred, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
                     }
                     else
                     {
@@ -453,11 +453,12 @@ namespace BriviRo.SourceFile
                         }
                         // This receives the original object, the same instance that CheckValue
                         // skipped by reference.
-                        ApplicationStartupControl.ModifyStartup(ref m_application_data.m_setting_data.m_application_startup_information, m_selected_application_startup_information, asi);
+                        bool is_done = ApplicationStartupControl.ModifyStartup(ref m_application_data.m_setting_data.m_application_startup_information, m_selected_application_startup_information, asi);
                         // ソフトウェアの設定に登録を行ったのでソフトウェアの設定を有効にしておく
                         ApplicationStartupControl.ValidityInvalidStartup(ref m_application_data.m_setting_data.m_application_startup_information, asi.RegisterPlace, asi.RegisterName, STARTUP_STATE.VALIDITY);
-                        // Shown only after all three calls return without throwing.
-                        MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_fixed, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                        // Shown only after all three calls return without throwing; a failed
+                        // ModifyStartup shows the error instead.
+                        MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, (true == is_done) ? m_application_data.m_language_data.m_language_data_ksc.m_fixed : m_application_data.m_language_data.m_language_data_all_place.m_an_error_occurred, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
                     }
                     // Set only on this success path, just before closing. Cancel, a rejected
                     // duplicate or an exception leave it false, so after the dialog returns the
