@@ -265,6 +265,7 @@ namespace BriviRo.SourceFile
                 {
                     // The entry is identified by its register place and name, both read at the
                     // selected index before anything is removed.
+                    string result_message = m_application_data.m_language_data.m_language_data_ksc.m_deletion_failed;
                     if (true == ApplicationStartupControl.DeleteStartup(ref m_application_data.m_setting_data.m_application_startup_information, m_application_data.m_setting_data.m_application_startup_information[listBox_startup.SelectedIndex].RegisterPlace, m_application_data.m_setting_data.m_application_startup_information[listBox_startup.SelectedIndex].RegisterName))
                     {
                         // The list box item is removed before the rebuild so the list box and the
@@ -276,10 +277,11 @@ namespace BriviRo.SourceFile
                         ChangeRegisterOwnApplication(false);
                         RenewalStartupItem();
                         EnableControls();
+                        result_message = m_application_data.m_language_data.m_language_data_ksc.m_it_has_been_deleted;
                     }
-                    // The result message follows the delete call, and focus then returns to the
-                    // list.
-                    MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_it_has_been_deleted, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                    // The result message (deleted, or deletion failed) follows the delete call,
+                    // and focus then returns to the list.
+                    MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, result_message, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
                     listBox_startup.Focus();
                 }
             }
@@ -807,10 +809,15 @@ namespace BriviRo.SourceFile
                     {
                         DLLImport.SHFILEINFO sfi = new DLLImport.SHFILEINFO();
                         // The shell fills sfi.hIcon with the file's icon. That icon becomes a
-                        // System.Drawing bitmap, then an HBITMAP, then a WPF BitmapSource.
+                        // System.Drawing bitmap, then an HBITMAP, then a WPF BitmapSource, which
+                        // holds its own copy, so the icon, the bitmap and the HBITMAP are released.
                         DLLImport.SHGetFileInfo(application_startup_information.FullPath, 0, out sfi, (uint)Marshal.SizeOf(typeof(DLLImport.SHFILEINFO)), DLLImport.SHGFI.SHGFI_ICON);
-                        IntPtr hbmp = System.Drawing.Icon.FromHandle(sfi.hIcon).ToBitmap().GetHbitmap();
+                        System.Drawing.Bitmap bitmap = System.Drawing.Icon.FromHandle(sfi.hIcon).ToBitmap();
+                        IntPtr hbmp = bitmap.GetHbitmap();
                         image_list_box_item.Image = Imaging.CreateBitmapSourceFromHBitmap(hbmp, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        DLLImport.DeleteObject(hbmp);
+                        bitmap.Dispose();
+                        DLLImport.DestroyIcon(sfi.hIcon);
                     }
                     catch
                     {

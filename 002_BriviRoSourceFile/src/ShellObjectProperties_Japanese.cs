@@ -1,6 +1,7 @@
 /*
  * Declares the shell32 entry points and constants used to open a file's Properties sheet and to
- * query a file's icon, display name or type through the Windows shell. SHOP values go in the
+ * query a file's icon, display name or type through the Windows shell, and to release the icon and
+ * bitmap handles that this gives. SHOP values go in the
  * shopObjectType argument of SHObjectProperties. SHGFI values are combined with bitwise OR into
  * the flags of SHGetFileInfo, which fills a SHFILEINFO.
  */
@@ -62,6 +63,18 @@ namespace BriviRo.SourceFile
             out SHFILEINFO psfi, 
             uint cbFileInfo,
             SHGFI uFlags);
+
+        /// <summary>
+        /// SHGetFileInfo で受け取ったアイコンを解放する
+        /// </summary>
+        [DllImport("user32.dll")]
+        public static extern bool DestroyIcon(IntPtr hIcon);
+
+        /// <summary>
+        /// GetHbitmap で作った HBITMAP を解放する
+        /// </summary>
+        [DllImport("gdi32.dll")]
+        public static extern bool DeleteObject(IntPtr hObject);
 
         /// <summary>
         /// SHGFI_LARGEICON is zero, so large icons are the default unless SHGFI_SMALLICON is ORed
