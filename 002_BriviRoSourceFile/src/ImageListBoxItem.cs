@@ -2,8 +2,8 @@
  * A list box item that paints itself. OnRender draws the background brush, then a translucent
  * overlay when the mouse is over the item or it has focus, then an optional square image at the
  * left and the first element of its Content as text beside it. Background is the only state the
- * paths share: Invalid and OnUnselected set it to the invalid or normal colour, and OnSelected
- * replaces it with the selection colour. The focus and mouse overrides only request a repaint, so
+ * paths share: Invalid (on an unselected item) and OnUnselected set it to the invalid or normal
+ * colour, and OnSelected replaces it with the selection colour. The focus and mouse overrides only request a repaint, so
  * OnRender sees the new IsMouseOver and IsFocused.
  */
 using System;
@@ -35,6 +35,11 @@ namespace BriviRo.SourceFile
             set
             {
                 m_invalid = value;
+                // 選択中は選択の色のままにする (OnUnselected が Invalid から色を戻す)
+                if (IsSelected == true)
+                {
+                    return;
+                }
                 if (m_invalid == true)
                 {
                     this.Background = new SolidColorBrush(Color.FromArgb(0xFF, 0xBB, 0xBB, 0xBB));
