@@ -136,22 +136,32 @@ namespace BriviRo.SourceFile
                 button_cancel.Content = m_cancel;
 
                 // Measures the title in the window's font so the window can be made wide enough
-                // for the title text.
-                FormattedText formattedText = null;
-                formattedText = new FormattedText(title, System.Globalization.CultureInfo.CurrentUICulture, FlowDirection.LeftToRight, new Typeface(this.FontFamily, this.FontStyle, this.FontWeight, this.FontStretch), this.FontSize, Brushes.Black, VisualTreeHelper.GetDpi(this).PixelsPerDip);
+                // for the title text. A failure here (a null title) is ignored like the owner's, so
+                // the handlers below are still attached.
+                try
+                {
+                    FormattedText formattedText = null;
+                    formattedText = new FormattedText(title, System.Globalization.CultureInfo.CurrentUICulture, FlowDirection.LeftToRight, new Typeface(this.FontFamily, this.FontStyle, this.FontWeight, this.FontStretch), this.FontSize, Brushes.Black, VisualTreeHelper.GetDpi(this).PixelsPerDip);
 
-                System.Windows.Interop.WindowInteropHelper windowInteropHelper = new System.Windows.Interop.WindowInteropHelper(this);
-                System.Windows.Forms.Screen screen = System.Windows.Forms.Screen.FromHandle(windowInteropHelper.Handle);
-                // MinWidth is the title width plus 80, capped at the screen width minus 10: a
-                // 300-unit title gives 380, while on a 1024-wide screen a 1000-unit title gives
-                // 1014.
-                if(screen.Bounds.Width < formattedText.Width + 80)
-                {
-                    this.MinWidth = screen.Bounds.Width - 10;
+                    System.Windows.Interop.WindowInteropHelper windowInteropHelper = new System.Windows.Interop.WindowInteropHelper(this);
+                    System.Windows.Forms.Screen screen = System.Windows.Forms.Screen.FromHandle(windowInteropHelper.Handle);
+                    // The screen's pixels are turned into the window's device-independent units.
+                    double screen_width = screen.Bounds.Width / VisualTreeHelper.GetDpi(this).DpiScaleX;
+                    // MinWidth is the title width plus 80, capped at the screen width minus 10: a
+                    // 300-unit title gives 380, while on a 1024-wide screen a 1000-unit title gives
+                    // 1014.
+                    if(screen_width < formattedText.Width + 80)
+                    {
+                        this.MinWidth = screen_width - 10;
+                    }
+                    else
+                    {
+                        this.MinWidth = formattedText.Width + 80;
+                    }
                 }
-                else
+                catch (Exception ex)
                 {
-                    this.MinWidth = formattedText.Width + 80;
+
                 }
 
                 // Handlers are attached here, so each constructor call wires them exactly once.

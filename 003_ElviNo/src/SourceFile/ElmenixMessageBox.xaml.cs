@@ -66,8 +66,8 @@ namespace ElviNo.SourceFile
         //
         private void Initialize(string title, string message, ElmenixMessageBoxButton button, Window parent_window)
         {
-            // Every step below sits in one try, so a throw skips all later steps, including the
-            // handler registration at the end.
+            // Every step below sits in one try, so a throw skips all later steps. The owner and the
+            // width have tries of their own, so a failure there still leaves the handlers attached.
             try
             {
                 //親設定。
@@ -163,6 +163,7 @@ namespace ElviNo.SourceFile
                 //
                 // タイトルの長さからウィンドウの領域を決める。
                 //
+                try
                 {
                     // The title is measured in the window's own font at the current DPI, and
                     // MinWidth becomes that width plus 80, capped at the screen width minus 10.
@@ -189,14 +190,16 @@ namespace ElviNo.SourceFile
                     //起動中のウィンドウの座標を取得する。
                     WindowInteropHelper interop_helper = new WindowInteropHelper(this);
                     // The cap uses the full Bounds width, not the working area, of the screen that
-                    // Screen.FromHandle reports for this window's handle.
+                    // Screen.FromHandle reports for this window's handle, turned from pixels into
+                    // device-independent units.
                     Screen screen = System.Windows.Forms.Screen.FromHandle(interop_helper.Handle);
+                    double screen_width = screen.Bounds.Width / VisualTreeHelper.GetDpi(this).DpiScaleX;
 
                     //取得した文字サイズとウィンドウの座標から文字が収まるウィンドウを持ったMinWidthを決める。
-                    if (screen.Bounds.Width < (text.Width + 80))
+                    if (screen_width < (text.Width + 80))
                     {
                         //ディスプレイの横幅より大きくなった場合は、ディスプレイの横幅に収まるようにする。
-                        MinWidth = (screen.Bounds.Width - 10);
+                        MinWidth = (screen_width - 10);
                     }
                     else
                     {
@@ -204,11 +207,15 @@ namespace ElviNo.SourceFile
                         MinWidth = (text.Width + 80);
                     }
                 }
+                catch
+                {
+                    //無処理。
+                }
 
                 //イベント登録。
                 button_ok.Click += Button_ok_Click;
-                // Handlers are attached last, so if anything above throws, the buttons have no
-                // handlers and the box reports CANCEL.
+                // Handlers are attached last; the owner and the width are guarded, so a failure in
+                // either still leaves the buttons their handlers.
                 button_yes.Click += Button_yes_Click;
                 button_no.Click += Button_no_Click;
                 button_cancel.Click += Button_cancel_Click;
