@@ -1,7 +1,8 @@
 /*
  * Launches the registered programs at sign-in. It reads the settings and language data, labels the
  * small progress window and places it at the bottom right of the primary screen. It then starts
- * one DispatcherTimer whose Tick handler is chosen by the configured wait method. The time handler
+ * one DispatcherTimer whose Tick handler is chosen by the configured wait method. Only the enabled
+ * entries registered to run by the software (place 100) are launched. The time handler
  * launches each entry once its delay has passed. The processor handler launches one entry per tick
  * while load is under the limit. The idle handler launches one entry per tick and waits for it to
  * accept input. Every launch goes through RunStartup, which marks the entry done first so it never
@@ -97,12 +98,13 @@ namespace ElviNo.SourceFile
                         progress_bar_application_startup.Value = 0;
 
                         //ウィンドウを右下に移動させる。
-                        Left = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width - Width;
+                        Left = SystemParameters.WorkArea.Right - Width;
                         // Width and Height are the 300 by 130 from the XAML, so together with Left
                         // this puts the window flush with the right and bottom of the primary
-                        // screen's working area. For example, a 1920 by 1040 working area gives
+                        // screen's working area, which SystemParameters gives in the window's
+                        // device-independent units. For example, a 1920 by 1040 working area gives
                         // Left 1620 and Top 910.
-                        Top = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height - Height;
+                        Top = SystemParameters.WorkArea.Bottom - Height;
 
                         //待機タイプを判断。
                         switch (m_application_data.m_setting_data.m_wait_method)
@@ -145,6 +147,8 @@ namespace ElviNo.SourceFile
                                 // taken here; the first tick, a second later, then gets a real
                                 // reading.
                                 m_performance_counter.NextValue();
+                                // ウィンドウを閉じたらカウンターを解放する。
+                                Closed += (sender, e) => m_performance_counter.Dispose();
                                 m_timer_startup.Interval = new TimeSpan(0, 0, 1);
                                 m_timer_startup.Tick += M_timer_startup_CpuUseRate_Tick;
 
@@ -237,9 +241,8 @@ namespace ElviNo.SourceFile
         //
         private void Button_run_now_Click(object sender, RoutedEventArgs e)
         {
-            // Launches every entry whose state is VALIDITY and that has not run yet, in list order,
-            // without checking RegisterPlace. It then closes the window whether or not an error
-            // occurred.
+            // Launches every entry at place 100 whose state is VALIDITY and that has not run yet, in
+            // list order. It then closes the window whether or not an error occurred.
             try
             {
                 //待ち処理を停止。
@@ -248,8 +251,9 @@ namespace ElviNo.SourceFile
                 //アプリケーションの起動処理。
                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                 {
-                    //起動状態が起動する、かつ実行済みじゃない。
-                    if ((STARTUP_STATE.VALIDITY == asi.RegisterState) &&
+                    //登録箇所がアプリケーションの起動箇所で、起動状態が起動する、かつ実行済みじゃない。
+                    if ((100 == asi.RegisterPlace) &&
+                        (STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                         (false == asi.m_execution_completion))
                     {
                         //アプリケーションの起動。
@@ -324,8 +328,9 @@ namespace ElviNo.SourceFile
                 //アプリケーションの起動指定と、経過時間からアプリケーションを起動するか決める。
                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                 {
-                    //起動状態が起動する、起動完了していない、起動時間経過済みの場合のみ。
-                    if ((STARTUP_STATE.VALIDITY == asi.RegisterState) &&
+                    //登録箇所がアプリケーションの起動箇所で、起動状態が起動する、起動完了していない、起動時間経過済みの場合のみ。
+                    if ((100 == asi.RegisterPlace) &&
+                        (STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                         (false == asi.m_execution_completion) &&
                         ((asi.m_wait_minute * 60) + asi.m_wait_second <= wait_time))
                     {
@@ -377,8 +382,9 @@ namespace ElviNo.SourceFile
                     //起動していないアプリケーションを一つ起動する。
                     foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                     {
-                        //起動状態が起動する、かつ実行済みじゃない。
-                        if ((STARTUP_STATE.VALIDITY == asi.RegisterState) &&
+                        //登録箇所がアプリケーションの起動箇所で、起動状態が起動する、かつ実行済みじゃない。
+                        if ((100 == asi.RegisterPlace) &&
+                            (STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                             (false == asi.m_execution_completion))
                         {
                             //アプリケーションの起動。
@@ -426,8 +432,9 @@ namespace ElviNo.SourceFile
                 //起動していないアプリケーションを一つ起動する。
                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                 {
-                    //起動状態が起動する、かつ実行済みじゃない。
-                    if ((STARTUP_STATE.VALIDITY == asi.RegisterState) &&
+                    //登録箇所がアプリケーションの起動箇所で、起動状態が起動する、かつ実行済みじゃない。
+                    if ((100 == asi.RegisterPlace) &&
+                        (STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                         (false == asi.m_execution_completion))
                     {
                         //アプリケーションの起動。アイドルなるまで待つ付き。
