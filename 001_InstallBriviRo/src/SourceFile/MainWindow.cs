@@ -278,7 +278,8 @@ namespace Install_BriviRo
                 result_install = RegisterInstallInformation();
               }
 
-              CreateShortcutFile();
+              // ショートカットを作れなかった時も失敗と表示する
+              result_install &= CreateShortcutFile();
             }
 
             return result_install;
