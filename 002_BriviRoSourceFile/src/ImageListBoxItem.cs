@@ -3,8 +3,8 @@
  * overlay when the mouse is over the item or it has focus, then an optional square image at the
  * left and the first element of its Content as text beside it. Background is the only state the
  * paths share: Invalid (on an unselected item) and OnUnselected set it to the invalid or normal
- * colour, and OnSelected replaces it with the selection colour. The focus and mouse overrides only request a repaint, so
- * OnRender sees the new IsMouseOver and IsFocused.
+ * colour, and OnSelected replaces it with the selection colour. The focus and mouse overrides only
+ * request a repaint, so OnRender sees the new IsMouseOver and IsFocused.
  */
 using System;
 using System.Windows.Controls;
