@@ -40,10 +40,10 @@ namespace BriviRo.SourceFile
         public const int m_value_startup_folder_all_users = 1;
         public const int m_value_registry_connection_user = 2;
         public const int m_value_registry_next_time_only_connection_user = 3;
-        public const int m_value_registry_32_bits_all_user = 4;
-        public const int m_value_registry_next_time_only_all_user = 5;
-        public const int m_value_registry_64_bits_connection_user = 6;
-        public const int m_value_registry_next_time_only_64_bits_connection_user = 7;
+        public const int m_value_registry_all_users = 4;
+        public const int m_value_registry_next_time_only_all_users = 5;
+        public const int m_value_registry_all_users_32_bit = 6;
+        public const int m_value_registry_next_time_only_all_users_32_bit = 7;
         public const int m_value_ownapp_register = 100;
     }
 	

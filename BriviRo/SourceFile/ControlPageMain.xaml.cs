@@ -319,8 +319,8 @@ namespace BriviRo.SourceFile
                                 case CommonData.m_value_startup_folder_connection_user:
                                 case CommonData.m_value_startup_folder_all_users:
                                 case CommonData.m_value_registry_connection_user:
-                                case CommonData.m_value_registry_32_bits_all_user:
-                                case CommonData.m_value_registry_64_bits_connection_user:
+                                case CommonData.m_value_registry_all_users:
+                                case CommonData.m_value_registry_all_users_32_bit:
                                     switch (MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_disable_windows_standard_yes_no_cancel, ElmenixMessageBoxButton.YES_NO_CANCEL, Window.GetWindow(this)))
                                     {
                                         case ElmenixMessageBoxResult.YES:
@@ -892,16 +892,16 @@ namespace BriviRo.SourceFile
                         case CommonData.m_value_registry_next_time_only_connection_user:
                             textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_logged_on_user;
                             break;
-                        case CommonData.m_value_registry_32_bits_all_user:
+                        case CommonData.m_value_registry_all_users:
                             textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users;
                             break;
-                        case CommonData.m_value_registry_next_time_only_all_user:
+                        case CommonData.m_value_registry_next_time_only_all_users:
                             textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users;
                             break;
-                        case CommonData.m_value_registry_64_bits_connection_user:
+                        case CommonData.m_value_registry_all_users_32_bit:
                             textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users_32_bit;
                             break;
-                        case CommonData.m_value_registry_next_time_only_64_bits_connection_user:
+                        case CommonData.m_value_registry_next_time_only_all_users_32_bit:
                             textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users_32_bit;
                             break;
                         case CommonData.m_value_ownapp_register:
