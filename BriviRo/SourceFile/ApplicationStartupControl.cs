@@ -50,7 +50,7 @@ namespace BriviRo.SourceFile
         /// <summary>
         /// Starts at 100 until Copy overwrites it.
         /// </summary>
-        public int RegisterPlace = 100;
+        public int RegisterPlace = (int)APPLICATION_REGISTER_PLACE.APPLICATION_STARTUP;
         /// <summary>
         /// Converts a library entry. The bool state maps true to VALIDITY and false to CANCEL, and
         /// the extra fields keep their defaults because the library type has no such data.

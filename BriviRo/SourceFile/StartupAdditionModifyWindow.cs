@@ -202,31 +202,31 @@ namespace BriviRo.SourceFile
                         // for the logged-on user's startup folder.
                         switch (m_selected_application_startup_information.RegisterPlace)
                         {
-                            case 0:
+                            case CommonData.m_value_startup_folder_connection_user:
                                 combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_logged_on_user;
                                 break;
-                            case 1:
+                            case CommonData.m_value_startup_folder_all_users:
                                 combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_all_users;
                                 break;
-                            case 2:
+                            case CommonData.m_value_registry_connection_user:
                                 combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_logged_on_user;
                                 break;
-                            case 3:
+                            case CommonData.m_value_registry_next_time_only_connection_user:
                                 combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_logged_on_user;
                                 break;
-                            case 4:
+                            case CommonData.m_value_registry_all_users:
                                 combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users;
                                 break;
-                            case 5:
+                            case CommonData.m_value_registry_next_time_only_all_users:
                                 combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users;
                                 break;
-                            case 6:
+                            case CommonData.m_value_registry_all_users_32_bit:
                                 combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users_32_bit;
                                 break;
-                            case 7:
+                            case CommonData.m_value_registry_next_time_only_all_users_32_bit:
                                 combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users_32_bit;
                                 break;
-                            case 100:
+                            case CommonData.m_value_ownapp_register:
                                 combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_run_by_software;
                                 break;
                             default:
@@ -515,8 +515,8 @@ namespace BriviRo.SourceFile
                 // field, with the administrator switch further limited by the extension.
                 switch (cv.RegisterPlace)
                 {
-                    case 0:     // スタートアップに登録 ログオンしているユーザーだけ
-                    case 1:     // スタートアップに登録 すべてのユーザー
+                    case CommonData.m_value_startup_folder_connection_user:     // スタートアップに登録 ログオンしているユーザーだけ
+                    case CommonData.m_value_startup_folder_all_users:     // スタートアップに登録 すべてのユーザー
                         label_working_directory.IsEnabled = true;
                         textBox_working_directory.IsEnabled = true;
                         label_execution_time_size.IsEnabled = true;
@@ -525,12 +525,12 @@ namespace BriviRo.SourceFile
                         label_wait_time.IsEnabled = false;
                         stack_panel_wait_time.IsEnabled = false;
                         break;
-                    case 2:     // レジストリに登録 ログオンしているユーザーのみ起動
-                    case 3:     // レジストリに登録 ログオンしているユーザーのみ次回起動時のみ起動
-                    case 4:     // レジストリに登録 すべてのユーザー起動
-                    case 5:     // レジストリに登録 すべてのユーザー次回起動時のみ起動
-                    case 6:     // レジストリに登録 32ビット アプリケーションが Wow6432Node の下にインストールされたすべてのユーザー起動
-                    case 7:     // レジストリに登録 32ビット アプリケーションが Wow6432Node の下にインストールされたすべてのユーザー次回起動時のみ起動
+                    case CommonData.m_value_registry_connection_user:     // レジストリに登録 ログオンしているユーザーのみ起動
+                    case CommonData.m_value_registry_next_time_only_connection_user:     // レジストリに登録 ログオンしているユーザーのみ次回起動時のみ起動
+                    case CommonData.m_value_registry_all_users:     // レジストリに登録 すべてのユーザー起動
+                    case CommonData.m_value_registry_next_time_only_all_users:     // レジストリに登録 すべてのユーザー次回起動時のみ起動
+                    case CommonData.m_value_registry_all_users_32_bit:     // レジストリに登録 32ビット アプリケーションが Wow6432Node の下にインストールされたすべてのユーザー起動
+                    case CommonData.m_value_registry_next_time_only_all_users_32_bit:     // レジストリに登録 32ビット アプリケーションが Wow6432Node の下にインストールされたすべてのユーザー次回起動時のみ起動
                         label_working_directory.IsEnabled = false;
                         textBox_working_directory.IsEnabled = false;
                         label_execution_time_size.IsEnabled = false;
@@ -539,7 +539,7 @@ namespace BriviRo.SourceFile
                         label_wait_time.IsEnabled = false;
                         stack_panel_wait_time.IsEnabled = false;
                         break;
-                    case 100:   // ソフトウェアが実行時に起動
+                    case CommonData.m_value_ownapp_register:   // ソフトウェアが実行時に起動
                         label_working_directory.IsEnabled = true;
                         textBox_working_directory.IsEnabled = true;
                         label_execution_time_size.IsEnabled = true;
@@ -595,39 +595,39 @@ namespace BriviRo.SourceFile
                 // is not assigned here.
                 if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_logged_on_user)
                 {
-                    asi.RegisterPlace = 0;
+                    asi.RegisterPlace = CommonData.m_value_startup_folder_connection_user;
                 }
                 else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_all_users)
                 {
-                    asi.RegisterPlace = 1;
+                    asi.RegisterPlace = CommonData.m_value_startup_folder_all_users;
                 }
                 else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_logged_on_user)
                 {
-                    asi.RegisterPlace = 2;
+                    asi.RegisterPlace = CommonData.m_value_registry_connection_user;
                 }
                 else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users)
                 {
-                    asi.RegisterPlace = 4;
+                    asi.RegisterPlace = CommonData.m_value_registry_all_users;
                 }
                 else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_logged_on_user)
                 {
-                    asi.RegisterPlace = 3;
+                    asi.RegisterPlace = CommonData.m_value_registry_next_time_only_connection_user;
                 }
                 else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users)
                 {
-                    asi.RegisterPlace = 5;
+                    asi.RegisterPlace = CommonData.m_value_registry_next_time_only_all_users;
                 }
                 else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users_32_bit)
                 {
-                    asi.RegisterPlace = 6;
+                    asi.RegisterPlace = CommonData.m_value_registry_all_users_32_bit;
                 }
                 else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users_32_bit)
                 {
-                    asi.RegisterPlace = 7;
+                    asi.RegisterPlace = CommonData.m_value_registry_next_time_only_all_users_32_bit;
                 }
                 else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_run_by_software)
                 {
-                    asi.RegisterPlace = 100;
+                    asi.RegisterPlace = CommonData.m_value_ownapp_register;
                 }
 
                 asi.FullPath = textBox_file_or_folder_name.Text;

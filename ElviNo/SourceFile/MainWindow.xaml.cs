@@ -126,7 +126,7 @@ namespace ElviNo.SourceFile
                                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                                 {
                                     //登録箇所がアプリケーションの起動箇所で、起動状態が起動する場合。
-                                    if ((100 == asi.RegisterPlace) &&
+                                    if ((CommonData.m_value_ownapp_register == asi.RegisterPlace) &&
                                         (STARTUP_STATE.VALIDITY == asi.RegisterState))
                                     {
                                         //最大値取得。
@@ -157,7 +157,7 @@ namespace ElviNo.SourceFile
                                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                                 {
                                     //登録箇所がアプリケーションの起動箇所で、起動状態が起動する場合。
-                                    if ((100 == asi.RegisterPlace) &&
+                                    if ((CommonData.m_value_ownapp_register == asi.RegisterPlace) &&
                                         (STARTUP_STATE.VALIDITY == asi.RegisterState))
                                     {
                                         //起動アプリケーション数を＋１する。
@@ -180,7 +180,7 @@ namespace ElviNo.SourceFile
                                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                                 {
                                     //登録箇所がアプリケーションの起動箇所で、起動状態が起動する場合。
-                                    if ((100 == asi.RegisterPlace) &&
+                                    if ((CommonData.m_value_ownapp_register == asi.RegisterPlace) &&
                                         (STARTUP_STATE.VALIDITY == asi.RegisterState))
                                     {
                                         //起動アプリケーション数を＋１する。
@@ -252,7 +252,7 @@ namespace ElviNo.SourceFile
                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                 {
                     //登録箇所がアプリケーションの起動箇所で、起動状態が起動する、かつ実行済みじゃない。
-                    if ((100 == asi.RegisterPlace) &&
+                    if ((CommonData.m_value_ownapp_register == asi.RegisterPlace) &&
                         (STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                         (false == asi.m_execution_completion))
                     {
@@ -329,7 +329,7 @@ namespace ElviNo.SourceFile
                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                 {
                     //登録箇所がアプリケーションの起動箇所で、起動状態が起動する、起動完了していない、起動時間経過済みの場合のみ。
-                    if ((100 == asi.RegisterPlace) &&
+                    if ((CommonData.m_value_ownapp_register == asi.RegisterPlace) &&
                         (STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                         (false == asi.m_execution_completion) &&
                         ((asi.m_wait_minute * 60) + asi.m_wait_second <= wait_time))
@@ -383,7 +383,7 @@ namespace ElviNo.SourceFile
                     foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                     {
                         //登録箇所がアプリケーションの起動箇所で、起動状態が起動する、かつ実行済みじゃない。
-                        if ((100 == asi.RegisterPlace) &&
+                        if ((CommonData.m_value_ownapp_register == asi.RegisterPlace) &&
                             (STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                             (false == asi.m_execution_completion))
                         {
@@ -433,7 +433,7 @@ namespace ElviNo.SourceFile
                 foreach (ApplicationStartupInformation asi in m_application_data.m_setting_data.m_application_startup_information)
                 {
                     //登録箇所がアプリケーションの起動箇所で、起動状態が起動する、かつ実行済みじゃない。
-                    if ((100 == asi.RegisterPlace) &&
+                    if ((CommonData.m_value_ownapp_register == asi.RegisterPlace) &&
                         (STARTUP_STATE.VALIDITY == asi.RegisterState) &&
                         (false == asi.m_execution_completion))
                     {
