@@ -63,19 +63,19 @@ namespace BriviRo.SourceFile
                     case FreeEcho.UpdateCheck.UPDATE_CHECK_RESULT.ERROR:
                         if (true == show_all_message)
                         {
-                            MyMessageBox.Show(application_data.m_language_data.m_language_data_all_place.m_confirmation, application_data.m_language_data.m_language_data_ksc.m_updating_confirmation_failed, ElmenixMessageBoxButton.OK, parent_window);
+                            MyMessageBox.Show(application_data.m_language_data.m_language_data_all_place.m_confirmation, application_data.m_language_data.m_language_data_briviro.m_updating_confirmation_failed, ElmenixMessageBoxButton.OK, parent_window);
                         }
                         break;
                     case FreeEcho.UpdateCheck.UPDATE_CHECK_RESULT.OK:
                         if (true == show_all_message)
                         {
-                            MyMessageBox.Show(application_data.m_language_data.m_language_data_all_place.m_confirmation, application_data.m_language_data.m_language_data_ksc.m_it_is_the_latest_version, ElmenixMessageBoxButton.OK, parent_window);
+                            MyMessageBox.Show(application_data.m_language_data.m_language_data_all_place.m_confirmation, application_data.m_language_data.m_language_data_briviro.m_it_is_the_latest_version, ElmenixMessageBoxButton.OK, parent_window);
                         }
                         break;
                     case FreeEcho.UpdateCheck.UPDATE_CHECK_RESULT.UPDATE:
                         // Only a YES answer opens the website. A failure to launch it shows an
                         // error even when show_all_message is false.
-                        if (ElmenixMessageBoxResult.YES == MyMessageBox.Show(application_data.m_language_data.m_language_data_all_place.m_confirmation, application_data.m_language_data.m_language_data_ksc.m_i_have_the_latest_version_open_a_website, ElmenixMessageBoxButton.YES_NO, parent_window))
+                        if (ElmenixMessageBoxResult.YES == MyMessageBox.Show(application_data.m_language_data.m_language_data_all_place.m_confirmation, application_data.m_language_data.m_language_data_briviro.m_i_have_the_latest_version_open_a_website, ElmenixMessageBoxButton.YES_NO, parent_window))
                         {
                             try
                             {

@@ -60,14 +60,14 @@ namespace BriviRo.SourceFile
                 // Version info comes from the running executable's file, not from the assembly
                 // attributes.
                 FileVersionInfo version_info = FileVersionInfo.GetVersionInfo(System.IO.Path.GetFullPath(Environment.GetCommandLineArgs()[0]));
-                label_application_name.Content = m_application_data.m_language_data.m_language_data_ksc.m_software_name + " : " + version_info.ProductName;
-                label_version.Content = m_application_data.m_language_data.m_language_data_ksc.m_version + " : " + version_info.ProductMajorPart + "." + version_info.ProductMinorPart;
+                label_application_name.Content = m_application_data.m_language_data.m_language_data_briviro.m_software_name + " : " + version_info.ProductName;
+                label_version.Content = m_application_data.m_language_data.m_language_data_briviro.m_version + " : " + version_info.ProductMajorPart + "." + version_info.ProductMinorPart;
                 label_copyright.Content = version_info.LegalCopyright;
-                button_version_check.Content = m_application_data.m_language_data.m_language_data_ksc.m_update_confirmation;
-                button_reference.Content = m_application_data.m_language_data.m_language_data_ksc.m_instructions;
-                button_website.Content = m_application_data.m_language_data.m_language_data_ksc.m_website;
-                button_e_mail.Content = m_application_data.m_language_data.m_language_data_ksc.m_e_mail;
-                button_bulletin_board.Content = m_application_data.m_language_data.m_language_data_ksc.m_bulletin_board;
+                button_version_check.Content = m_application_data.m_language_data.m_language_data_briviro.m_update_confirmation;
+                button_reference.Content = m_application_data.m_language_data.m_language_data_briviro.m_instructions;
+                button_website.Content = m_application_data.m_language_data.m_language_data_briviro.m_website;
+                button_e_mail.Content = m_application_data.m_language_data.m_language_data_briviro.m_e_mail;
+                button_bulletin_board.Content = m_application_data.m_language_data.m_language_data_briviro.m_bulletin_board;
             }
             catch
             {
@@ -111,7 +111,7 @@ namespace BriviRo.SourceFile
             }
             catch
             {
-                MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_i_could_not_open_it, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_briviro.m_i_could_not_open_it, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
             }
         }
         private void Button_website_Click(object sender, RoutedEventArgs e)
@@ -122,7 +122,7 @@ namespace BriviRo.SourceFile
             }
             catch
             {
-                MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_i_could_not_open_it, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_briviro.m_i_could_not_open_it, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
             }
         }
         private void Button_bulletin_board_Click(object sender, RoutedEventArgs e)
@@ -133,7 +133,7 @@ namespace BriviRo.SourceFile
             }
             catch
             {
-                MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_i_could_not_open_it, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_briviro.m_i_could_not_open_it, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
             }
         }
         private void Button_e_mail_Click(object sender, RoutedEventArgs e)

@@ -108,16 +108,16 @@ namespace BriviRo.SourceFile
             {
                 // The toggle button starts with the disable text; ListBox_startup_SelectionChanged
                 // swaps it to the enable text for entries that are currently off.
-                button_addition.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_addition;
-                button_modify.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_correction;
-                button_delete.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_delete;
-                button_validity_invalid.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_invalidation;
-                button_show_properties.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_property_display;
-                button_show_folder.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_folder_display;
-                button_move_up.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_move_up;
-                button_move_down.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_move_down;
-                button_do_validity_application_startup.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_enable_software_startup;
-                button_do_invalid_application_startup.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_software_startup_disabled;
+                button_addition.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_addition;
+                button_modify.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_correction;
+                button_delete.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_delete;
+                button_validity_invalid.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_invalidation;
+                button_show_properties.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_property_display;
+                button_show_folder.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_folder_display;
+                button_move_up.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_move_up;
+                button_move_down.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_move_down;
+                button_do_validity_application_startup.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_enable_software_startup;
+                button_do_invalid_application_startup.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_software_startup_disabled;
                 // Rebuilding the detail text here makes a language change show up in the selected
                 // entry's description too. Any failure is swallowed, so a missing string leaves
                 // the rest of the page working.
@@ -261,11 +261,11 @@ namespace BriviRo.SourceFile
                 // Because of &&, the confirmation box only appears when exactly one entry is
                 // selected. The prompt shows the entry's registered name on its own line above the
                 // question, and only YES goes on.
-                if (1 == listBox_startup.SelectedItems.Count && ElmenixMessageBoxResult.YES == MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_setting_data.m_application_startup_information[listBox_startup.SelectedIndex].RegisterName + "\n" + m_application_data.m_language_data.m_language_data_ksc.m_can_i_delete_it, ElmenixMessageBoxButton.YES_NO, Window.GetWindow(this)))
+                if (1 == listBox_startup.SelectedItems.Count && ElmenixMessageBoxResult.YES == MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_setting_data.m_application_startup_information[listBox_startup.SelectedIndex].RegisterName + "\n" + m_application_data.m_language_data.m_language_data_briviro.m_can_i_delete_it, ElmenixMessageBoxButton.YES_NO, Window.GetWindow(this)))
                 {
                     // The entry is identified by its register place and name, both read at the
                     // selected index before anything is removed.
-                    string result_message = m_application_data.m_language_data.m_language_data_ksc.m_deletion_failed;
+                    string result_message = m_application_data.m_language_data.m_language_data_briviro.m_deletion_failed;
                     if (true == ApplicationStartupControl.DeleteStartup(ref m_application_data.m_setting_data.m_application_startup_information, m_application_data.m_setting_data.m_application_startup_information[listBox_startup.SelectedIndex].RegisterPlace, m_application_data.m_setting_data.m_application_startup_information[listBox_startup.SelectedIndex].RegisterName))
                     {
                         // The list box item is removed before the rebuild so the list box and the
@@ -277,7 +277,7 @@ namespace BriviRo.SourceFile
                         ChangeRegisterOwnApplication(false);
                         RenewalStartupItem();
                         EnableControls();
-                        result_message = m_application_data.m_language_data.m_language_data_ksc.m_it_has_been_deleted;
+                        result_message = m_application_data.m_language_data.m_language_data_briviro.m_it_has_been_deleted;
                     }
                     // The result message (deleted, or deletion failed) follows the delete call,
                     // and focus then returns to the list.
@@ -321,7 +321,7 @@ namespace BriviRo.SourceFile
                                 case CommonData.m_value_registry_connection_user:
                                 case CommonData.m_value_registry_all_users:
                                 case CommonData.m_value_registry_all_users_32_bit:
-                                    switch (MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_disable_windows_standard_yes_no_cancel, ElmenixMessageBoxButton.YES_NO_CANCEL, Window.GetWindow(this)))
+                                    switch (MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_briviro.m_disable_windows_standard_yes_no_cancel, ElmenixMessageBoxButton.YES_NO_CANCEL, Window.GetWindow(this)))
                                     {
                                         case ElmenixMessageBoxResult.YES:
                                             register_state = STARTUP_STATE.CANCEL;
@@ -536,7 +536,7 @@ namespace BriviRo.SourceFile
                 {
                     // Without the needed rights nothing is registered, and the user is told to run
                     // the tool as administrator.
-                    MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_you_need_to_run_this_software_as_an_administrator, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                    MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_briviro.m_you_need_to_run_this_software_as_an_administrator, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
                 }
             }
             catch
@@ -586,7 +586,7 @@ namespace BriviRo.SourceFile
                 }
                 else
                 {
-                    MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_you_need_to_run_this_software_as_an_administrator, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                    MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_briviro.m_you_need_to_run_this_software_as_an_administrator, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
                 }
             }
             catch
@@ -617,11 +617,11 @@ namespace BriviRo.SourceFile
                     {
                         case STARTUP_STATE.VALIDITY:
                         default:
-                            button_validity_invalid.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_invalidation;
+                            button_validity_invalid.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_invalidation;
                             break;
                         case STARTUP_STATE.CANCEL:
                         case STARTUP_STATE.APPLICATION_CANCEL:
-                            button_validity_invalid.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_activation;
+                            button_validity_invalid.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_activation;
                             break;
                     }
                 }
@@ -862,55 +862,55 @@ namespace BriviRo.SourceFile
                     // then place-specific lines. An unknown state or place leaves its label with
                     // no value after it.
                     ApplicationStartupInformation application_startup_information = m_application_data.m_setting_data.m_application_startup_information[listBox_startup.SelectedIndex];
-                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registration_status + " : ";
+                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_registration_status + " : ";
                     switch (application_startup_information.RegisterState)
                     {
                         case STARTUP_STATE.VALIDITY:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_validity;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_validity;
                             break;
                         case STARTUP_STATE.CANCEL:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_disable_windows_standard;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_disable_windows_standard;
                             break;
                         case STARTUP_STATE.APPLICATION_CANCEL:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_invalid_software;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_invalid_software;
                             break;
                     }
                     textBox_selected_startup_information.Text += "\n";
-                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registered_name + " : " + application_startup_information.RegisterName + "\n";
-                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registration_place + " : ";
+                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_registered_name + " : " + application_startup_information.RegisterName + "\n";
+                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_registration_place + " : ";
                     switch (application_startup_information.RegisterPlace)
                     {
                         case CommonData.m_value_startup_folder_connection_user:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_logged_on_user;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_startup_folder_logged_on_user;
                             break;
                         case CommonData.m_value_startup_folder_all_users:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_all_users;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_startup_folder_all_users;
                             break;
                         case CommonData.m_value_registry_connection_user:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_logged_on_user;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_registry_logged_on_user;
                             break;
                         case CommonData.m_value_registry_next_time_only_connection_user:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_logged_on_user;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_logged_on_user;
                             break;
                         case CommonData.m_value_registry_all_users:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_registry_all_users;
                             break;
                         case CommonData.m_value_registry_next_time_only_all_users:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_all_users;
                             break;
                         case CommonData.m_value_registry_all_users_32_bit:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users_32_bit;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_registry_all_users_32_bit;
                             break;
                         case CommonData.m_value_registry_next_time_only_all_users_32_bit:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users_32_bit;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_all_users_32_bit;
                             break;
                         case CommonData.m_value_ownapp_register:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_run_by_software;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_run_by_software;
                             break;
                     }
                     textBox_selected_startup_information.Text += "\n";
-                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_file_name_or_folder_name + " : " + application_startup_information.FullPath + "\n";
-                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_parameters + " : " + application_startup_information.Parameter + "\n";
+                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_file_name_or_folder_name + " : " + application_startup_information.FullPath + "\n";
+                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_parameters + " : " + application_startup_information.Parameter + "\n";
                     // Working directory and window size are shown only for
                     // m_value_startup_folder_connection_user, m_value_startup_folder_all_users and
                     // m_value_ownapp_register.
@@ -919,18 +919,18 @@ namespace BriviRo.SourceFile
                         case CommonData.m_value_startup_folder_connection_user:
                         case CommonData.m_value_startup_folder_all_users:
                         case CommonData.m_value_ownapp_register:
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_working_directory + " : " + application_startup_information.WorkingDirectory + "\n";
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_size_when_executed + " : ";
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_working_directory + " : " + application_startup_information.WorkingDirectory + "\n";
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_size_when_executed + " : ";
                             switch (application_startup_information.WindowState)
                             {
                                 case WINDOW_STATE.NORMAL:
-                                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_normal_window;
+                                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_normal_window;
                                     break;
                                 case WINDOW_STATE.MINIMIZED:
-                                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_minimize;
+                                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_minimize;
                                     break;
                                 case WINDOW_STATE.MAXIMIZED:
-                                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_maximize;
+                                    textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_maximize;
                                     break;
                             }
                             textBox_selected_startup_information.Text += "\n";
@@ -943,16 +943,16 @@ namespace BriviRo.SourceFile
                         case CommonData.m_value_ownapp_register:
                             if (false == application_startup_information.m_run_administrator)
                             {
-                                textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_execute_with_administrator_authority + " : " + m_application_data.m_language_data.m_language_data_ksc.m_no + "\n";
+                                textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_execute_with_administrator_authority + " : " + m_application_data.m_language_data.m_language_data_briviro.m_no + "\n";
                             }
                             else
                             {
-                                textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_execute_with_administrator_authority + " : " + m_application_data.m_language_data.m_language_data_ksc.m_yes + "\n";
+                                textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_execute_with_administrator_authority + " : " + m_application_data.m_language_data.m_language_data_briviro.m_yes + "\n";
                             }
                             // The wait is written as minutes, then seconds, each followed by its
                             // localized unit word. Example: 1 and 30 give "1", the minute word,
                             // "30", then the seconds word, with no trailing line break.
-                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_ksc.m_latency + " : " + application_startup_information.m_wait_minute + m_application_data.m_language_data.m_language_data_ksc.m_minute + application_startup_information.m_wait_second + m_application_data.m_language_data.m_language_data_ksc.m_seconds;
+                            textBox_selected_startup_information.Text += m_application_data.m_language_data.m_language_data_briviro.m_latency + " : " + application_startup_information.m_wait_minute + m_application_data.m_language_data.m_language_data_briviro.m_minute + application_startup_information.m_wait_second + m_application_data.m_language_data.m_language_data_briviro.m_seconds;
                             break;
                     }
                 }

@@ -159,16 +159,16 @@ namespace BriviRo.SourceFile
         {
             try
             {
-                label_language.Content = m_application_data.m_language_data.m_language_data_ksc.m_language;
-                label_translator.Content = m_application_data.m_language_data.m_language_data_ksc.m_translator;
-                label_execution_auto_update_check.Content = m_application_data.m_language_data.m_language_data_ksc.m_confirm_update_when_executed;
-                label_uac_execution.Content = m_application_data.m_language_data.m_language_data_ksc.m_execute_with_administrator_authority;
-                label_show_process_state.Content = m_application_data.m_language_data.m_language_data_ksc.m_show_progress;
-                label_wait_method.Content = m_application_data.m_language_data.m_language_data_ksc.m_how_to_wait;
-                (comboBox_wait_method.Items[0] as ComboBoxItem).Content = m_application_data.m_language_data.m_language_data_ksc.m_time;
-                (comboBox_wait_method.Items[1] as ComboBoxItem).Content = m_application_data.m_language_data.m_language_data_ksc.m_cpu_usage_is_less_than_or_equal_to_value;
-                (comboBox_wait_method.Items[2] as ComboBoxItem).Content = m_application_data.m_language_data.m_language_data_ksc.m_if_the_process_executed_earlier_is_idle;
-                label_cpu_use_rate.Content = m_application_data.m_language_data.m_language_data_ksc.m_cpu_utilization;
+                label_language.Content = m_application_data.m_language_data.m_language_data_briviro.m_language;
+                label_translator.Content = m_application_data.m_language_data.m_language_data_briviro.m_translator;
+                label_execution_auto_update_check.Content = m_application_data.m_language_data.m_language_data_briviro.m_confirm_update_when_executed;
+                label_uac_execution.Content = m_application_data.m_language_data.m_language_data_briviro.m_execute_with_administrator_authority;
+                label_show_process_state.Content = m_application_data.m_language_data.m_language_data_briviro.m_show_progress;
+                label_wait_method.Content = m_application_data.m_language_data.m_language_data_briviro.m_how_to_wait;
+                (comboBox_wait_method.Items[0] as ComboBoxItem).Content = m_application_data.m_language_data.m_language_data_briviro.m_time;
+                (comboBox_wait_method.Items[1] as ComboBoxItem).Content = m_application_data.m_language_data.m_language_data_briviro.m_cpu_usage_is_less_than_or_equal_to_value;
+                (comboBox_wait_method.Items[2] as ComboBoxItem).Content = m_application_data.m_language_data.m_language_data_briviro.m_if_the_process_executed_earlier_is_idle;
+                label_cpu_use_rate.Content = m_application_data.m_language_data.m_language_data_briviro.m_cpu_utilization;
             }
             catch (Exception)
             {
@@ -274,19 +274,19 @@ namespace BriviRo.SourceFile
             {
                 string content = (string)(comboBox_wait_method.SelectedItem as ComboBoxItem).Content;
 
-                if (content == m_application_data.m_language_data.m_language_data_ksc.m_time)
+                if (content == m_application_data.m_language_data.m_language_data_briviro.m_time)
                 {
                     m_application_data.m_setting_data.m_wait_method = WAIT_METHOD.TIME;
                     label_cpu_use_rate.IsEnabled = false;
                     comboBox_cpu_use_rate.IsEnabled = false;
                 }
-                else if (content == m_application_data.m_language_data.m_language_data_ksc.m_cpu_usage_is_less_than_or_equal_to_value)
+                else if (content == m_application_data.m_language_data.m_language_data_briviro.m_cpu_usage_is_less_than_or_equal_to_value)
                 {
                     m_application_data.m_setting_data.m_wait_method = WAIT_METHOD.CPU_USE_RATE;
                     label_cpu_use_rate.IsEnabled = true;
                     comboBox_cpu_use_rate.IsEnabled = true;
                 }
-                else if (content == m_application_data.m_language_data.m_language_data_ksc.m_if_the_process_executed_earlier_is_idle)
+                else if (content == m_application_data.m_language_data.m_language_data_briviro.m_if_the_process_executed_earlier_is_idle)
                 {
                     m_application_data.m_setting_data.m_wait_method = WAIT_METHOD.AGO_PROCESS_IDLE;
                     label_cpu_use_rate.IsEnabled = false;

@@ -38,12 +38,12 @@ namespace BriviRo.SourceFile
         /// <summary>
         /// BriviRo の言語データクラスへの参照。
         /// </summary>
-        public LanguageData_BriviRo m_language_data_ksc;
+        public LanguageData_BriviRo m_language_data_briviro;
 
         /// <summary>
         /// BriviRoAS の言語データクラスへの参照。
         /// </summary>
-        public LanguageData_BriviRoAS m_language_data_kscas;
+        public LanguageData_BriviRoAS m_language_data_briviro_as;
 
         /// <summary>
         /// 全ての場所で使う言語データクラスへの参照。
@@ -71,7 +71,7 @@ namespace BriviRo.SourceFile
                 // These three nodes are scratch variables passed by ref into every ReadValue call.
                 // Each call overwrites them, so the values they hold between calls carry no
                 // meaning for the next lookup.
-                XmlNode hoge_xml_node = null;
+                XmlNode target_xml_node = null;
                 XmlNode language_xml_node = null;
                 XmlNode value_xml_node = null;
                 XmlDocument xmlDocument_language = new XmlDocument();
@@ -100,9 +100,9 @@ namespace BriviRo.SourceFile
                         // Each key is looked up as a direct child of the root. For example,
                         // <Language><Cancel>text</Cancel></Language> replaces m_cancel with
                         // "text".
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Confirmation", ref m_language_data_all_place.m_confirmation);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Cancel", ref m_language_data_all_place.m_cancel);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "AnErrorOccurred", ref m_language_data_all_place.m_an_error_occurred);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Confirmation", ref m_language_data_all_place.m_confirmation);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Cancel", ref m_language_data_all_place.m_cancel);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "AnErrorOccurred", ref m_language_data_all_place.m_an_error_occurred);
                     }
                     // Same flag test for the largest group. Its texts are read only when the
                     // caller's request includes the ksc bit.
@@ -111,105 +111,105 @@ namespace BriviRo.SourceFile
                         // The ksc group stays null until a ReadFile call with this bit gets past
                         // the root check. Code that reads these fields before such a call would
                         // dereference null.
-                        if (m_language_data_ksc == null)
-                            m_language_data_ksc = new LanguageData_BriviRo();
+                        if (m_language_data_briviro == null)
+                            m_language_data_briviro = new LanguageData_BriviRo();
                         // The element name in the file, not the field name, is the key for each
                         // text. If either side is renamed without the other, the element is simply
                         // not found and the field keeps its current text without any error.
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "InitializationFailed", ref m_language_data_ksc.m_initialization_failed);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "DoAllUsersShareSettingInformation", ref m_language_data_ksc.m_do_all_users_share_setting_information);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Main", ref m_language_data_ksc.m_main);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Setting", ref m_language_data_ksc.m_setting);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Information", ref m_language_data_ksc.m_information);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "SoftwareName", ref m_language_data_ksc.m_software_name);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Version", ref m_language_data_ksc.m_version);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Instructions", ref m_language_data_ksc.m_instructions);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Website", ref m_language_data_ksc.m_website);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "EMail", ref m_language_data_ksc.m_e_mail);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "BulletinBoard", ref m_language_data_ksc.m_bulletin_board);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "UpdateConfirmation", ref m_language_data_ksc.m_update_confirmation);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "ICouldNotOpenIt", ref m_language_data_ksc.m_i_could_not_open_it);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "UpdatingConfirmationFailed", ref m_language_data_ksc.m_updating_confirmation_failed);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "ItIsTheLatestVersion", ref m_language_data_ksc.m_it_is_the_latest_version);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "IHaveTheLatestVersionOpenAWebsite", ref m_language_data_ksc.m_i_have_the_latest_version_open_a_website);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "InitializationFailed", ref m_language_data_briviro.m_initialization_failed);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "DoAllUsersShareSettingInformation", ref m_language_data_briviro.m_do_all_users_share_setting_information);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Main", ref m_language_data_briviro.m_main);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Setting", ref m_language_data_briviro.m_setting);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Information", ref m_language_data_briviro.m_information);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "SoftwareName", ref m_language_data_briviro.m_software_name);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Version", ref m_language_data_briviro.m_version);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Instructions", ref m_language_data_briviro.m_instructions);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Website", ref m_language_data_briviro.m_website);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "EMail", ref m_language_data_briviro.m_e_mail);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "BulletinBoard", ref m_language_data_briviro.m_bulletin_board);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "UpdateConfirmation", ref m_language_data_briviro.m_update_confirmation);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "ICouldNotOpenIt", ref m_language_data_briviro.m_i_could_not_open_it);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "UpdatingConfirmationFailed", ref m_language_data_briviro.m_updating_confirmation_failed);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "ItIsTheLatestVersion", ref m_language_data_briviro.m_it_is_the_latest_version);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "IHaveTheLatestVersionOpenAWebsite", ref m_language_data_briviro.m_i_have_the_latest_version_open_a_website);
                         // Here the key is a child element also named Language inside the root
                         // Language element. The lookup is relative to the root, so the root itself
                         // is not matched again.
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Language", ref m_language_data_ksc.m_language);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Translator", ref m_language_data_ksc.m_translator);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "ConfirmUpdateWhenExecuted", ref m_language_data_ksc.m_confirm_update_when_executed);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "ExecuteWithAdministratorAuthority", ref m_language_data_ksc.m_execute_with_administrator_authority);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "ShowProgress", ref m_language_data_ksc.m_show_progress);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "HowToWait", ref m_language_data_ksc.m_how_to_wait);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Time", ref m_language_data_ksc.m_time);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "CpuUsageIsLessThanOrEqualToValue", ref m_language_data_ksc.m_cpu_usage_is_less_than_or_equal_to_value);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "IfTheProcessExecutedEarlierIsIdle", ref m_language_data_ksc.m_if_the_process_executed_earlier_is_idle);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "CpuUtilization", ref m_language_data_ksc.m_cpu_utilization);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Application", ref m_language_data_ksc.m_application);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Addition", ref m_language_data_ksc.m_addition);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Correction", ref m_language_data_ksc.m_correction);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RegistrationPlace", ref m_language_data_ksc.m_registration_place);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "StartupFolderLoggedOnUser", ref m_language_data_ksc.m_startup_folder_logged_on_user);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "StartupFolderAllUsers", ref m_language_data_ksc.m_startup_folder_all_users);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RegistryLoggedOnUser", ref m_language_data_ksc.m_registry_logged_on_user);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RegistryNextTimeOnlyLoggedOnUser", ref m_language_data_ksc.m_registry_next_time_only_logged_on_user);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RegistryAllUsers", ref m_language_data_ksc.m_registry_all_users);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RegistryNextTimeOnlyAllUsers", ref m_language_data_ksc.m_registry_next_time_only_all_users);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RegistryAllUsers32Bit", ref m_language_data_ksc.m_registry_all_users_32_bit);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RegistryNextTimeOnlyAllUsers32Bit", ref m_language_data_ksc.m_registry_next_time_only_all_users_32_bit);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RunBySoftware", ref m_language_data_ksc.m_run_by_software);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "FileNameOrFolderName", ref m_language_data_ksc.m_file_name_or_folder_name);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "FileSelection", ref m_language_data_ksc.m_file_selection);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "SelectFolder", ref m_language_data_ksc.m_select_folder);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RegisteredName", ref m_language_data_ksc.m_registered_name);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "WorkingDirectory", ref m_language_data_ksc.m_working_directory);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Parameters", ref m_language_data_ksc.m_parameters);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "SizeWhenExecuted", ref m_language_data_ksc.m_size_when_executed);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "NormalWindow", ref m_language_data_ksc.m_normal_window);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Maximize", ref m_language_data_ksc.m_maximize);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Minimize", ref m_language_data_ksc.m_minimize);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Latency", ref m_language_data_ksc.m_latency);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Minute", ref m_language_data_ksc.m_minute);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Seconds", ref m_language_data_ksc.m_seconds);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "ThereAreDuplicateItems", ref m_language_data_ksc.m_there_are_duplicate_items);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Added", ref m_language_data_ksc.m_added);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "AddFailed", ref m_language_data_ksc.m_add_failed);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Fixed", ref m_language_data_ksc.m_fixed);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "FixingFailed", ref m_language_data_ksc.m_fixing_failed);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "PleaseEnterTheRegisteredName", ref m_language_data_ksc.m_please_enter_the_registered_name);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Delete", ref m_language_data_ksc.m_delete);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "PropertyDisplay", ref m_language_data_ksc.m_property_display);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "FolderDisplay", ref m_language_data_ksc.m_folder_display);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "EnableSoftwareStartup", ref m_language_data_ksc.m_enable_software_startup);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "SoftwareStartupDisabled", ref m_language_data_ksc.m_software_startup_disabled);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Language", ref m_language_data_briviro.m_language);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Translator", ref m_language_data_briviro.m_translator);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "ConfirmUpdateWhenExecuted", ref m_language_data_briviro.m_confirm_update_when_executed);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "ExecuteWithAdministratorAuthority", ref m_language_data_briviro.m_execute_with_administrator_authority);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "ShowProgress", ref m_language_data_briviro.m_show_progress);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "HowToWait", ref m_language_data_briviro.m_how_to_wait);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Time", ref m_language_data_briviro.m_time);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "CpuUsageIsLessThanOrEqualToValue", ref m_language_data_briviro.m_cpu_usage_is_less_than_or_equal_to_value);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "IfTheProcessExecutedEarlierIsIdle", ref m_language_data_briviro.m_if_the_process_executed_earlier_is_idle);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "CpuUtilization", ref m_language_data_briviro.m_cpu_utilization);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Application", ref m_language_data_briviro.m_application);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Addition", ref m_language_data_briviro.m_addition);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Correction", ref m_language_data_briviro.m_correction);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RegistrationPlace", ref m_language_data_briviro.m_registration_place);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "StartupFolderLoggedOnUser", ref m_language_data_briviro.m_startup_folder_logged_on_user);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "StartupFolderAllUsers", ref m_language_data_briviro.m_startup_folder_all_users);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RegistryLoggedOnUser", ref m_language_data_briviro.m_registry_logged_on_user);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RegistryNextTimeOnlyLoggedOnUser", ref m_language_data_briviro.m_registry_next_time_only_logged_on_user);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RegistryAllUsers", ref m_language_data_briviro.m_registry_all_users);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RegistryNextTimeOnlyAllUsers", ref m_language_data_briviro.m_registry_next_time_only_all_users);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RegistryAllUsers32Bit", ref m_language_data_briviro.m_registry_all_users_32_bit);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RegistryNextTimeOnlyAllUsers32Bit", ref m_language_data_briviro.m_registry_next_time_only_all_users_32_bit);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RunBySoftware", ref m_language_data_briviro.m_run_by_software);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "FileNameOrFolderName", ref m_language_data_briviro.m_file_name_or_folder_name);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "FileSelection", ref m_language_data_briviro.m_file_selection);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "SelectFolder", ref m_language_data_briviro.m_select_folder);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RegisteredName", ref m_language_data_briviro.m_registered_name);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "WorkingDirectory", ref m_language_data_briviro.m_working_directory);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Parameters", ref m_language_data_briviro.m_parameters);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "SizeWhenExecuted", ref m_language_data_briviro.m_size_when_executed);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "NormalWindow", ref m_language_data_briviro.m_normal_window);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Maximize", ref m_language_data_briviro.m_maximize);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Minimize", ref m_language_data_briviro.m_minimize);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Latency", ref m_language_data_briviro.m_latency);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Minute", ref m_language_data_briviro.m_minute);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Seconds", ref m_language_data_briviro.m_seconds);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "ThereAreDuplicateItems", ref m_language_data_briviro.m_there_are_duplicate_items);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Added", ref m_language_data_briviro.m_added);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "AddFailed", ref m_language_data_briviro.m_add_failed);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Fixed", ref m_language_data_briviro.m_fixed);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "FixingFailed", ref m_language_data_briviro.m_fixing_failed);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "PleaseEnterTheRegisteredName", ref m_language_data_briviro.m_please_enter_the_registered_name);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Delete", ref m_language_data_briviro.m_delete);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "PropertyDisplay", ref m_language_data_briviro.m_property_display);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "FolderDisplay", ref m_language_data_briviro.m_folder_display);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "EnableSoftwareStartup", ref m_language_data_briviro.m_enable_software_startup);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "SoftwareStartupDisabled", ref m_language_data_briviro.m_software_startup_disabled);
                         // The key is spelled YouNeedToRunThisSoftwareAsOnAdministrator, so a
                         // language file must use exactly that element name for this text to be
                         // replaced.
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "YouNeedToRunThisSoftwareAsOnAdministrator", ref m_language_data_ksc.m_you_need_to_run_this_software_as_an_administrator);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "MoveUp", ref m_language_data_ksc.m_move_up);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "MoveDown", ref m_language_data_ksc.m_move_down);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Activation", ref m_language_data_ksc.m_activation);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Invalidation", ref m_language_data_ksc.m_invalidation);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "StartupItems", ref m_language_data_ksc.m_startup_items);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RegistrationStatus", ref m_language_data_ksc.m_registration_status);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Validity", ref m_language_data_ksc.m_validity);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "DisableWindowsStandard", ref m_language_data_ksc.m_disable_windows_standard);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "InvalidSoftware", ref m_language_data_ksc.m_invalid_software);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "DisableWindowsStandardYesNoCancel", ref m_language_data_ksc.m_disable_windows_standard_yes_no_cancel);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Yes", ref m_language_data_ksc.m_yes);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "No", ref m_language_data_ksc.m_no);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "CanIDeleteIt", ref m_language_data_ksc.m_can_i_delete_it);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "ItHasBeenDeleted", ref m_language_data_ksc.m_it_has_been_deleted);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "DeletionFailed", ref m_language_data_ksc.m_deletion_failed);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "YouNeedToRunThisSoftwareAsOnAdministrator", ref m_language_data_briviro.m_you_need_to_run_this_software_as_an_administrator);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "MoveUp", ref m_language_data_briviro.m_move_up);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "MoveDown", ref m_language_data_briviro.m_move_down);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Activation", ref m_language_data_briviro.m_activation);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Invalidation", ref m_language_data_briviro.m_invalidation);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "StartupItems", ref m_language_data_briviro.m_startup_items);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RegistrationStatus", ref m_language_data_briviro.m_registration_status);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Validity", ref m_language_data_briviro.m_validity);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "DisableWindowsStandard", ref m_language_data_briviro.m_disable_windows_standard);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "InvalidSoftware", ref m_language_data_briviro.m_invalid_software);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "DisableWindowsStandardYesNoCancel", ref m_language_data_briviro.m_disable_windows_standard_yes_no_cancel);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Yes", ref m_language_data_briviro.m_yes);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "No", ref m_language_data_briviro.m_no);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "CanIDeleteIt", ref m_language_data_briviro.m_can_i_delete_it);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "ItHasBeenDeleted", ref m_language_data_briviro.m_it_has_been_deleted);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "DeletionFailed", ref m_language_data_briviro.m_deletion_failed);
                     }
                     // The kscas group holds only two texts and is created and filled in the same
                     // way as the others.
                     if ((Convert.ToInt32(READ_LANGUAGE.kscas) & Convert.ToInt32(read_language)) != 0)
                     {
-                        if (m_language_data_kscas == null)
-                            m_language_data_kscas = new LanguageData_BriviRoAS();
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "Remaining", ref m_language_data_kscas.m_remaining);
-                        ReadValue(ref hoge_xml_node, ref language_xml_node, ref value_xml_node, "RunNow", ref m_language_data_kscas.m_run_now);
+                        if (m_language_data_briviro_as == null)
+                            m_language_data_briviro_as = new LanguageData_BriviRoAS();
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "Remaining", ref m_language_data_briviro_as.m_remaining);
+                        ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "RunNow", ref m_language_data_briviro_as.m_run_now);
                     }
                     // True only means the root was found and the requested groups were processed,
                     // not that any element matched. A file whose Language root is empty still

@@ -33,7 +33,7 @@ namespace BriviRo.SourceFile
                 // 初回起動 (設定ファイルがない) の場合は、既定の言語で確認して設定ファイルを作成
                 if (null == m_application_data.GetSettingFileName())
                 {
-                    m_application_data.m_language_data.m_language_data_ksc = new LanguageData_BriviRo();
+                    m_application_data.m_language_data.m_language_data_briviro = new LanguageData_BriviRo();
                     InitializeLanguage();
                     CreateSettingFile();
                 }
@@ -76,13 +76,13 @@ namespace BriviRo.SourceFile
         {
             try
             {
-                ElmenixMessageBox.m_ok = m_application_data.m_language_data.m_language_data_ksc.m_ok;
-                ElmenixMessageBox.m_yes = m_application_data.m_language_data.m_language_data_ksc.m_yes;
-                ElmenixMessageBox.m_no = m_application_data.m_language_data.m_language_data_ksc.m_no;
+                ElmenixMessageBox.m_ok = m_application_data.m_language_data.m_language_data_briviro.m_ok;
+                ElmenixMessageBox.m_yes = m_application_data.m_language_data.m_language_data_briviro.m_yes;
+                ElmenixMessageBox.m_no = m_application_data.m_language_data.m_language_data_briviro.m_no;
                 ElmenixMessageBox.m_cancel = m_application_data.m_language_data.m_language_data_all_place.m_cancel;
-                tab_item_main.Header = m_application_data.m_language_data.m_language_data_ksc.m_main;
-                tab_item_setting.Header = m_application_data.m_language_data.m_language_data_ksc.m_setting;
-                tab_item_information.Header = m_application_data.m_language_data.m_language_data_ksc.m_information;
+                tab_item_main.Header = m_application_data.m_language_data.m_language_data_briviro.m_main;
+                tab_item_setting.Header = m_application_data.m_language_data.m_language_data_briviro.m_setting;
+                tab_item_information.Header = m_application_data.m_language_data.m_language_data_briviro.m_information;
             }
             catch
             {
@@ -96,7 +96,7 @@ namespace BriviRo.SourceFile
         {
             try
             {
-                bool all_users = (ElmenixMessageBoxResult.YES == MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_do_all_users_share_setting_information, ElmenixMessageBoxButton.YES_NO));
+                bool all_users = (ElmenixMessageBoxResult.YES == MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_briviro.m_do_all_users_share_setting_information, ElmenixMessageBoxButton.YES_NO));
                 string setting_folder_path = m_application_data.GetApplicationPath() + "\\" + CommonData.m_setting_folder_name;
                 if (m_application_data.CheckInstall())
                 {

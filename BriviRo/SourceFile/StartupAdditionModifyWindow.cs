@@ -77,36 +77,36 @@ namespace BriviRo.SourceFile
                     if (null == m_selected_application_startup_information)
                     {
                         // 追加モード
-                        this.Title = m_application_data.m_language_data.m_language_data_ksc.m_addition;
-                        button_addition_modify.Content = m_application_data.m_language_data.m_language_data_ksc.m_addition;
+                        this.Title = m_application_data.m_language_data.m_language_data_briviro.m_addition;
+                        button_addition_modify.Content = m_application_data.m_language_data.m_language_data_briviro.m_addition;
                     }
                     else
                     {
                         // 修正モード
-                        this.Title = m_application_data.m_language_data.m_language_data_ksc.m_correction;
-                        button_addition_modify.Content = m_application_data.m_language_data.m_language_data_ksc.m_correction;
+                        this.Title = m_application_data.m_language_data.m_language_data_briviro.m_correction;
+                        button_addition_modify.Content = m_application_data.m_language_data.m_language_data_briviro.m_correction;
                     }
 
-                    this.label_register_place.Content = m_application_data.m_language_data.m_language_data_ksc.m_registration_place;
-                    this.label_file_name_or_folder_name.Content = m_application_data.m_language_data.m_language_data_ksc.m_file_name_or_folder_name;
-                    this.button_select_file.Content = m_application_data.m_language_data.m_language_data_ksc.m_file_selection;
-                    this.button_select_file.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_file_selection;
-                    this.button_select_folder.Content = m_application_data.m_language_data.m_language_data_ksc.m_select_folder;
-                    this.button_select_folder.ToolTip = m_application_data.m_language_data.m_language_data_ksc.m_select_folder;
-                    this.label_register_name.Content = m_application_data.m_language_data.m_language_data_ksc.m_registered_name;
-                    this.label_working_directory.Content = m_application_data.m_language_data.m_language_data_ksc.m_working_directory;
-                    this.label_parameter.Content = m_application_data.m_language_data.m_language_data_ksc.m_parameters;
+                    this.label_register_place.Content = m_application_data.m_language_data.m_language_data_briviro.m_registration_place;
+                    this.label_file_name_or_folder_name.Content = m_application_data.m_language_data.m_language_data_briviro.m_file_name_or_folder_name;
+                    this.button_select_file.Content = m_application_data.m_language_data.m_language_data_briviro.m_file_selection;
+                    this.button_select_file.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_file_selection;
+                    this.button_select_folder.Content = m_application_data.m_language_data.m_language_data_briviro.m_select_folder;
+                    this.button_select_folder.ToolTip = m_application_data.m_language_data.m_language_data_briviro.m_select_folder;
+                    this.label_register_name.Content = m_application_data.m_language_data.m_language_data_briviro.m_registered_name;
+                    this.label_working_directory.Content = m_application_data.m_language_data.m_language_data_briviro.m_working_directory;
+                    this.label_parameter.Content = m_application_data.m_language_data.m_language_data_briviro.m_parameters;
                     // The three execution-size items defined in the XAML get their text by index:
                     // 0 is normal, 1 is minimized, 2 is maximized. The edit-mode WindowState
                     // switch relies on this index order, while GetControlsValue maps back by text.
-                    this.label_execution_time_size.Content = m_application_data.m_language_data.m_language_data_ksc.m_size_when_executed;
-                    ((ComboBoxItem)this.comboBox_execution_time_size.Items[0]).Content = m_application_data.m_language_data.m_language_data_ksc.m_normal_window;
-                    ((ComboBoxItem)this.comboBox_execution_time_size.Items[1]).Content = m_application_data.m_language_data.m_language_data_ksc.m_minimize;
-                    ((ComboBoxItem)this.comboBox_execution_time_size.Items[2]).Content = m_application_data.m_language_data.m_language_data_ksc.m_maximize;
-                    this.label_run_administrator.Content = m_application_data.m_language_data.m_language_data_ksc.m_execute_with_administrator_authority;
-                    this.label_wait_time.Content = m_application_data.m_language_data.m_language_data_ksc.m_latency;
-                    this.label_minute.Content = m_application_data.m_language_data.m_language_data_ksc.m_minute;
-                    this.label_second.Content = m_application_data.m_language_data.m_language_data_ksc.m_seconds;
+                    this.label_execution_time_size.Content = m_application_data.m_language_data.m_language_data_briviro.m_size_when_executed;
+                    ((ComboBoxItem)this.comboBox_execution_time_size.Items[0]).Content = m_application_data.m_language_data.m_language_data_briviro.m_normal_window;
+                    ((ComboBoxItem)this.comboBox_execution_time_size.Items[1]).Content = m_application_data.m_language_data.m_language_data_briviro.m_minimize;
+                    ((ComboBoxItem)this.comboBox_execution_time_size.Items[2]).Content = m_application_data.m_language_data.m_language_data_briviro.m_maximize;
+                    this.label_run_administrator.Content = m_application_data.m_language_data.m_language_data_briviro.m_execute_with_administrator_authority;
+                    this.label_wait_time.Content = m_application_data.m_language_data.m_language_data_briviro.m_latency;
+                    this.label_minute.Content = m_application_data.m_language_data.m_language_data_briviro.m_minute;
+                    this.label_second.Content = m_application_data.m_language_data.m_language_data_briviro.m_seconds;
                     this.button_cancel.Content = m_application_data.m_language_data.m_language_data_all_place.m_cancel;
 
                     // 登録先と、コンボボックスの設定
@@ -118,22 +118,22 @@ namespace BriviRo.SourceFile
                         // registry entry (code 4) comes before the next-time-only logged-on entry
                         // (code 3).
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_logged_on_user;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_startup_folder_logged_on_user;
                         this.comboBox_register_place.Items.Add(cbi);
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_all_users;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_startup_folder_all_users;
                         this.comboBox_register_place.Items.Add(cbi);
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_registry_logged_on_user;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_registry_logged_on_user;
                         this.comboBox_register_place.Items.Add(cbi);
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_registry_all_users;
                         this.comboBox_register_place.Items.Add(cbi);
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_logged_on_user;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_logged_on_user;
                         this.comboBox_register_place.Items.Add(cbi);
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_all_users;
                         this.comboBox_register_place.Items.Add(cbi);
                         // The 32-bit registry places (codes 6 and 7) are offered only in a 64-bit
                         // process. An administrator therefore gets 9 items in a 64-bit process and
@@ -141,14 +141,14 @@ namespace BriviRo.SourceFile
                         if (Environment.Is64BitProcess == true)
                         {
                             cbi = new ComboBoxItem();
-                            cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users_32_bit;
+                            cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_registry_all_users_32_bit;
                             this.comboBox_register_place.Items.Add(cbi);
                             cbi = new ComboBoxItem();
-                            cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users_32_bit;
+                            cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_all_users_32_bit;
                             this.comboBox_register_place.Items.Add(cbi);
                         }
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_run_by_software;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_run_by_software;
                         this.comboBox_register_place.Items.Add(cbi);
                     }
                     else
@@ -156,16 +156,16 @@ namespace BriviRo.SourceFile
                         // Without administrator rights, only the per-user places and launch by the
                         // tool are offered: four items with codes 0, 2, 3 and 100.
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_logged_on_user;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_startup_folder_logged_on_user;
                         this.comboBox_register_place.Items.Add(cbi);
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_registry_logged_on_user;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_registry_logged_on_user;
                         this.comboBox_register_place.Items.Add(cbi);
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_logged_on_user;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_logged_on_user;
                         this.comboBox_register_place.Items.Add(cbi);
                         cbi = new ComboBoxItem();
-                        cbi.Content = m_application_data.m_language_data.m_language_data_ksc.m_run_by_software;
+                        cbi.Content = m_application_data.m_language_data.m_language_data_briviro.m_run_by_software;
                         this.comboBox_register_place.Items.Add(cbi);
                     }
 
@@ -203,34 +203,34 @@ namespace BriviRo.SourceFile
                         switch (m_selected_application_startup_information.RegisterPlace)
                         {
                             case CommonData.m_value_startup_folder_connection_user:
-                                combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_logged_on_user;
+                                combo_box_item_content = m_application_data.m_language_data.m_language_data_briviro.m_startup_folder_logged_on_user;
                                 break;
                             case CommonData.m_value_startup_folder_all_users:
-                                combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_all_users;
+                                combo_box_item_content = m_application_data.m_language_data.m_language_data_briviro.m_startup_folder_all_users;
                                 break;
                             case CommonData.m_value_registry_connection_user:
-                                combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_logged_on_user;
+                                combo_box_item_content = m_application_data.m_language_data.m_language_data_briviro.m_registry_logged_on_user;
                                 break;
                             case CommonData.m_value_registry_next_time_only_connection_user:
-                                combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_logged_on_user;
+                                combo_box_item_content = m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_logged_on_user;
                                 break;
                             case CommonData.m_value_registry_all_users:
-                                combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users;
+                                combo_box_item_content = m_application_data.m_language_data.m_language_data_briviro.m_registry_all_users;
                                 break;
                             case CommonData.m_value_registry_next_time_only_all_users:
-                                combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users;
+                                combo_box_item_content = m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_all_users;
                                 break;
                             case CommonData.m_value_registry_all_users_32_bit:
-                                combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users_32_bit;
+                                combo_box_item_content = m_application_data.m_language_data.m_language_data_briviro.m_registry_all_users_32_bit;
                                 break;
                             case CommonData.m_value_registry_next_time_only_all_users_32_bit:
-                                combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users_32_bit;
+                                combo_box_item_content = m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_all_users_32_bit;
                                 break;
                             case CommonData.m_value_ownapp_register:
-                                combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_run_by_software;
+                                combo_box_item_content = m_application_data.m_language_data.m_language_data_briviro.m_run_by_software;
                                 break;
                             default:
-                                combo_box_item_content = m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_logged_on_user;
+                                combo_box_item_content = m_application_data.m_language_data.m_language_data_briviro.m_startup_folder_logged_on_user;
                                 break;
                         }
                         // An item is matched by text. When the list lacks that item (code 1 for a
@@ -370,7 +370,7 @@ namespace BriviRo.SourceFile
                 // EnableControls. Cancelling leaves the text as it was.
                 using (var ofd = new OpenFileDialog())
                 {
-                    ofd.Title = m_application_data.m_language_data.m_language_data_ksc.m_file_selection;
+                    ofd.Title = m_application_data.m_language_data.m_language_data_briviro.m_file_selection;
                     ofd.Filter = ".exe|*.exe*|All Files(*.*)|*.*";
                     ofd.Multiselect = false;
                     if (System.Windows.Forms.DialogResult.OK == ofd.ShowDialog())
@@ -438,7 +438,7 @@ namespace BriviRo.SourceFile
                         ApplicationStartupControl.ValidityInvalidStartup(ref m_application_data.m_setting_data.m_application_startup_information, asi.RegisterPlace, asi.RegisterName, STARTUP_STATE.VALIDITY);
                         // The entry has been registered and set to VALIDITY; the confirmation, or the
                         // error when the registration failed, appears before the dialog closes below.
-                        MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, (true == is_done) ? m_application_data.m_language_data.m_language_data_ksc.m_added : m_application_data.m_language_data.m_language_data_all_place.m_an_error_occurred, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                        MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, (true == is_done) ? m_application_data.m_language_data.m_language_data_briviro.m_added : m_application_data.m_language_data.m_language_data_all_place.m_an_error_occurred, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
                     }
                     else
                     {
@@ -458,7 +458,7 @@ namespace BriviRo.SourceFile
                         ApplicationStartupControl.ValidityInvalidStartup(ref m_application_data.m_setting_data.m_application_startup_information, asi.RegisterPlace, asi.RegisterName, STARTUP_STATE.VALIDITY);
                         // Shown only after all three calls return without throwing; a failed
                         // ModifyStartup shows the error instead.
-                        MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, (true == is_done) ? m_application_data.m_language_data.m_language_data_ksc.m_fixed : m_application_data.m_language_data.m_language_data_all_place.m_an_error_occurred, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                        MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, (true == is_done) ? m_application_data.m_language_data.m_language_data_briviro.m_fixed : m_application_data.m_language_data.m_language_data_all_place.m_an_error_occurred, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
                     }
                     // Set only on this success path, just before closing. Cancel, a rejected
                     // duplicate or an exception leave it false, so after the dialog returns the
@@ -593,39 +593,39 @@ namespace BriviRo.SourceFile
                 combo_box_item_content = (string)((ComboBoxItem)comboBox_register_place.SelectedItem).Content;
                 // The code is recovered from the display text. If no branch matches, RegisterPlace
                 // is not assigned here.
-                if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_logged_on_user)
+                if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_startup_folder_logged_on_user)
                 {
                     asi.RegisterPlace = CommonData.m_value_startup_folder_connection_user;
                 }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_startup_folder_all_users)
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_startup_folder_all_users)
                 {
                     asi.RegisterPlace = CommonData.m_value_startup_folder_all_users;
                 }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_logged_on_user)
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_registry_logged_on_user)
                 {
                     asi.RegisterPlace = CommonData.m_value_registry_connection_user;
                 }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users)
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_registry_all_users)
                 {
                     asi.RegisterPlace = CommonData.m_value_registry_all_users;
                 }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_logged_on_user)
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_logged_on_user)
                 {
                     asi.RegisterPlace = CommonData.m_value_registry_next_time_only_connection_user;
                 }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users)
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_all_users)
                 {
                     asi.RegisterPlace = CommonData.m_value_registry_next_time_only_all_users;
                 }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_all_users_32_bit)
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_registry_all_users_32_bit)
                 {
                     asi.RegisterPlace = CommonData.m_value_registry_all_users_32_bit;
                 }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_registry_next_time_only_all_users_32_bit)
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_registry_next_time_only_all_users_32_bit)
                 {
                     asi.RegisterPlace = CommonData.m_value_registry_next_time_only_all_users_32_bit;
                 }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_run_by_software)
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_run_by_software)
                 {
                     asi.RegisterPlace = CommonData.m_value_ownapp_register;
                 }
@@ -647,9 +647,9 @@ namespace BriviRo.SourceFile
 
                 // The window state is read back by text, so it does not depend on the item index.
                 combo_box_item_content = (string)((ComboBoxItem)comboBox_execution_time_size.SelectedItem).Content;
-                if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_normal_window) { asi.WindowState = WINDOW_STATE.NORMAL; }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_minimize) { asi.WindowState = WINDOW_STATE.MINIMIZED; }
-                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_ksc.m_maximize) { asi.WindowState = WINDOW_STATE.MAXIMIZED; }
+                if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_normal_window) { asi.WindowState = WINDOW_STATE.NORMAL; }
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_minimize) { asi.WindowState = WINDOW_STATE.MINIMIZED; }
+                else if (combo_box_item_content == m_application_data.m_language_data.m_language_data_briviro.m_maximize) { asi.WindowState = WINDOW_STATE.MAXIMIZED; }
 
                 // Copies the switch state even when the administrator panel is disabled.
                 if (false == switch_button_run_administrator.Validity) { asi.m_run_administrator = false; }
@@ -690,7 +690,7 @@ namespace BriviRo.SourceFile
                         // an empty name with the path "C:\x\app.exe" collides too.
                         if (asi_foreach.RegisterPlace == asi.RegisterPlace && asi_foreach.RegisterName == asi.RegisterName)
                         {
-                            MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_there_are_duplicate_items, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                            MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_briviro.m_there_are_duplicate_items, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
                             check = false;
                             break;
                         }
@@ -706,7 +706,7 @@ namespace BriviRo.SourceFile
                         // the same place and name still causes a rejection.
                         if ((m_selected_application_startup_information != asi_foreach) && (asi_foreach.RegisterPlace == asi.RegisterPlace && asi_foreach.RegisterName == asi.RegisterName))
                         {
-                            MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_ksc.m_there_are_duplicate_items, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
+                            MyMessageBox.Show(m_application_data.m_language_data.m_language_data_all_place.m_confirmation, m_application_data.m_language_data.m_language_data_briviro.m_there_are_duplicate_items, ElmenixMessageBoxButton.OK, Window.GetWindow(this));
                             check = false;
                             break;
                         }

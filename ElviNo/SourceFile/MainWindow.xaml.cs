@@ -81,17 +81,17 @@ namespace ElviNo.SourceFile
                         m_application_data.ReadLanguageData(READ_LANGUAGE.KSC_KSCAS_ALL_P);
 
                         //OKボタン用の情報を設定。
-                        ElmenixMessageBox.m_ok = m_application_data.m_language_data.m_language_data_ksc.m_ok;
+                        ElmenixMessageBox.m_ok = m_application_data.m_language_data.m_language_data_briviro.m_ok;
                         //Yesボタン用の情報を設定。
-                        ElmenixMessageBox.m_yes = m_application_data.m_language_data.m_language_data_ksc.m_yes;
+                        ElmenixMessageBox.m_yes = m_application_data.m_language_data.m_language_data_briviro.m_yes;
                         //Noボタン用の情報を設定。
-                        ElmenixMessageBox.m_no = m_application_data.m_language_data.m_language_data_ksc.m_no;
+                        ElmenixMessageBox.m_no = m_application_data.m_language_data.m_language_data_briviro.m_no;
                         //Cancelボタン用の情報を設定。
                         ElmenixMessageBox.m_cancel = m_application_data.m_language_data.m_language_data_all_place.m_cancel;
 
                         //ウィンドウの各表示の初期化。
-                        label_remaining.Content = m_application_data.m_language_data.m_language_data_kscas.m_remaining + " : ";
-                        button_run_now.Content = m_application_data.m_language_data.m_language_data_kscas.m_run_now;
+                        label_remaining.Content = m_application_data.m_language_data.m_language_data_briviro_as.m_remaining + " : ";
+                        button_run_now.Content = m_application_data.m_language_data.m_language_data_briviro_as.m_run_now;
                         button_cancel.Content = m_application_data.m_language_data.m_language_data_all_place.m_cancel;
 
                         //プログレスバーの値の初期化。
@@ -193,7 +193,7 @@ namespace ElviNo.SourceFile
                         }
 
                         //残りアプリケーション表示の初期化。
-                        label_remaining.Content = m_application_data.m_language_data.m_language_data_kscas.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
+                        label_remaining.Content = m_application_data.m_language_data.m_language_data_briviro_as.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
 
                         //ウィンドウの表示非表示状態の設定。
                         if (false == m_application_data.m_setting_data.m_show_progress_state)
@@ -263,7 +263,7 @@ namespace ElviNo.SourceFile
                         progress_bar_application_startup.Value += 1;
 
                         //残りアプリケーション表示の更新。
-                        label_remaining.Content = m_application_data.m_language_data.m_language_data_kscas.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
+                        label_remaining.Content = m_application_data.m_language_data.m_language_data_briviro_as.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
                     }
                 }
             }
@@ -338,12 +338,12 @@ namespace ElviNo.SourceFile
                         RunStartup(asi);
 
                         //残りアプリケーション表示の更新。
-                        label_remaining.Content = m_application_data.m_language_data.m_language_data_kscas.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
+                        label_remaining.Content = m_application_data.m_language_data.m_language_data_briviro_as.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
                     }
                 }
 
                 //残りアプリケーション表示の更新。
-                label_remaining.Content = m_application_data.m_language_data.m_language_data_kscas.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
+                label_remaining.Content = m_application_data.m_language_data.m_language_data_briviro_as.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
 
                 //終了判断。
                 if (progress_bar_application_startup.Maximum <= progress_bar_application_startup.Value)
@@ -394,7 +394,7 @@ namespace ElviNo.SourceFile
                             progress_bar_application_startup.Value += 1;
 
                             //残りアプリケーション表示の更新。
-                            label_remaining.Content = m_application_data.m_language_data.m_language_data_kscas.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
+                            label_remaining.Content = m_application_data.m_language_data.m_language_data_briviro_as.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
                             // Breaking after one launch limits each tick to a single entry. The
                             // next reading, a second later, is taken after this launch.
                             break;
@@ -444,7 +444,7 @@ namespace ElviNo.SourceFile
                         progress_bar_application_startup.Value += 1;
 
                         //残りアプリケーション表示の更新。
-                        label_remaining.Content = m_application_data.m_language_data.m_language_data_kscas.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
+                        label_remaining.Content = m_application_data.m_language_data.m_language_data_briviro_as.m_remaining + " : " + (int)(progress_bar_application_startup.Maximum - progress_bar_application_startup.Value);
 
                         //起動完了したら、一回ぬけましょう。
                         break;

@@ -23,7 +23,7 @@ namespace BriviRo.Tests
 
         private static object[] Groups(LanguageData language_data)
         {
-            return new object[] { language_data.m_language_data_all_place, language_data.m_language_data_ksc, language_data.m_language_data_kscas };
+            return new object[] { language_data.m_language_data_all_place, language_data.m_language_data_briviro, language_data.m_language_data_briviro_as };
         }
 
         [Fact]
@@ -37,8 +37,8 @@ namespace BriviRo.Tests
                 string[] file_texts = XDocument.Load(m_language_folder + "\\" + language + CommonData.m_language_file_extension).Root.Elements().Select(element => element.Value).ToArray();
                 ApplicationData application_data = new ApplicationData();
                 application_data.m_setting_data.m_language = language;
-                application_data.m_language_data.m_language_data_ksc = new LanguageData_BriviRo();
-                application_data.m_language_data.m_language_data_kscas = new LanguageData_BriviRoAS();
+                application_data.m_language_data.m_language_data_briviro = new LanguageData_BriviRo();
+                application_data.m_language_data.m_language_data_briviro_as = new LanguageData_BriviRoAS();
                 foreach (object group in Groups(application_data.m_language_data))
                 {
                     foreach (FieldInfo text in Texts(group))
@@ -60,7 +60,7 @@ namespace BriviRo.Tests
             // 日本語.lang は既定の日本語のまま
             ApplicationData japanese = new ApplicationData();
             Assert.True(japanese.ReadLanguageData(READ_LANGUAGE.KSC_KSCAS_ALL_P));
-            Assert.All(Texts(japanese.m_language_data.m_language_data_ksc), text => Assert.Equal(text.GetValue(new LanguageData_BriviRo()), text.GetValue(japanese.m_language_data.m_language_data_ksc)));
+            Assert.All(Texts(japanese.m_language_data.m_language_data_briviro), text => Assert.Equal(text.GetValue(new LanguageData_BriviRo()), text.GetValue(japanese.m_language_data.m_language_data_briviro)));
         }
 
         [Fact]
@@ -72,8 +72,8 @@ namespace BriviRo.Tests
             Assert.True(application_data.ReadLanguageData(READ_LANGUAGE.BRIVIRO));
 
             Assert.Equal("Cancel", application_data.m_language_data.m_language_data_all_place.m_cancel);
-            Assert.Equal("Startup folder (all users)", application_data.m_language_data.m_language_data_ksc.m_startup_folder_all_users);
-            Assert.Null(application_data.m_language_data.m_language_data_kscas);
+            Assert.Equal("Startup folder (all users)", application_data.m_language_data.m_language_data_briviro.m_startup_folder_all_users);
+            Assert.Null(application_data.m_language_data.m_language_data_briviro_as);
         }
 
         [Fact]
@@ -91,7 +91,7 @@ namespace BriviRo.Tests
                     Assert.False(application_data.ReadLanguageData(READ_LANGUAGE.KSC_KSCAS_ALL_P));
 
                     Assert.Equal(new LanguageData_AllPlace().m_cancel, application_data.m_language_data.m_language_data_all_place.m_cancel);
-                    Assert.Null(application_data.m_language_data.m_language_data_ksc);
+                    Assert.Null(application_data.m_language_data.m_language_data_briviro);
                 }
             }
             finally
