@@ -3,7 +3,7 @@
  * replacing a field only where the file supplies a value for it. ReadFile opens the document and
  * finds the root Language element. For each group whose bit is set in the READ_LANGUAGE argument,
  * it creates the group object if it is absent and copies matching child elements into its fields
- * through ReadValue. Groups that are not requested stay as they were, so the ksc and kscas groups
+ * through ReadValue. Groups that are not requested stay as they were, so the briviro and briviro_as groups
  * remain null until a read asks for them. Elements missing from the file leave the value already
  * held, so a partial file keeps defaults or texts from an earlier read.
  */
@@ -21,13 +21,13 @@ namespace BriviRo.SourceFile
         /// <summary>全ての場所で使うもの</summary>
         all_place = 1,
         /// <summary>BriviRo のもの</summary>
-        ksc = 2,
+        briviro = 2,
         /// <summary>ElviNo のもの</summary>
-        kscas = 4,
+        briviro_as = 4,
         /// <summary>BriviRo が使うもの</summary>
-        BRIVIRO = all_place | ksc,
+        BRIVIRO = all_place | briviro,
         /// <summary>全て (ElviNo が使うもの)</summary>
-        KSC_KSCAS_ALL_P = all_place | ksc | kscas,
+        ALL = all_place | briviro | briviro_as,
     }
 
     /// <summary>
@@ -87,11 +87,11 @@ namespace BriviRo.SourceFile
                 language_xml_node = xmlDocument_language.SelectSingleNode("Language");
                 if (language_xml_node != null)
                 {
-                    // READ_LANGUAGE is treated as bit flags: both values are converted to int and
-                    // ANDed, and a group is read only when its bit is present in the request. For
-                    // example, a request combining all_place and kscas runs this block and the
-                    // kscas block and skips the ksc block.
-                    if ((Convert.ToInt32(READ_LANGUAGE.all_place) & Convert.ToInt32(read_language)) != 0)
+                    // READ_LANGUAGE is treated as bit flags: both values are ANDed, and a group is
+                    // read only when its bit is present in the request. For example, a request
+                    // combining all_place and briviro_as runs this block and the briviro_as block
+                    // and skips the briviro block.
+                    if ((READ_LANGUAGE.all_place & read_language) != 0)
                     {
                         // Guards against a caller having set the field to null. The object is
                         // recreated from its class defaults before the file's values are applied.
@@ -105,10 +105,10 @@ namespace BriviRo.SourceFile
                         ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "AnErrorOccurred", ref m_language_data_all_place.m_an_error_occurred);
                     }
                     // Same flag test for the largest group. Its texts are read only when the
-                    // caller's request includes the ksc bit.
-                    if ((Convert.ToInt32(READ_LANGUAGE.ksc) & Convert.ToInt32(read_language)) != 0)
+                    // caller's request includes the briviro bit.
+                    if ((READ_LANGUAGE.briviro & read_language) != 0)
                     {
-                        // The ksc group stays null until a ReadFile call with this bit gets past
+                        // The briviro group stays null until a ReadFile call with this bit gets past
                         // the root check. Code that reads these fields before such a call would
                         // dereference null.
                         if (m_language_data_briviro == null)
@@ -202,9 +202,9 @@ namespace BriviRo.SourceFile
                         ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "ItHasBeenDeleted", ref m_language_data_briviro.m_it_has_been_deleted);
                         ReadValue(ref target_xml_node, ref language_xml_node, ref value_xml_node, "DeletionFailed", ref m_language_data_briviro.m_deletion_failed);
                     }
-                    // The kscas group holds only two texts and is created and filled in the same
+                    // The briviro_as group holds only two texts and is created and filled in the same
                     // way as the others.
-                    if ((Convert.ToInt32(READ_LANGUAGE.kscas) & Convert.ToInt32(read_language)) != 0)
+                    if ((READ_LANGUAGE.briviro_as & read_language) != 0)
                     {
                         if (m_language_data_briviro_as == null)
                             m_language_data_briviro_as = new LanguageData_BriviRoAS();

@@ -78,7 +78,7 @@ namespace ElviNo.SourceFile
                         m_application_data.ReadSettingData();
 
                         //言語設定ファイル読み込み。
-                        m_application_data.ReadLanguageData(READ_LANGUAGE.KSC_KSCAS_ALL_P);
+                        m_application_data.ReadLanguageData(READ_LANGUAGE.ALL);
 
                         //OKボタン用の情報を設定。
                         ElmenixMessageBox.m_ok = m_application_data.m_language_data.m_language_data_briviro.m_ok;

@@ -47,7 +47,7 @@ namespace BriviRo.Tests
                     }
                 }
 
-                Assert.True(application_data.ReadLanguageData(READ_LANGUAGE.KSC_KSCAS_ALL_P), language);
+                Assert.True(application_data.ReadLanguageData(READ_LANGUAGE.ALL), language);
 
                 foreach (object group in Groups(application_data.m_language_data))
                 {
@@ -59,7 +59,7 @@ namespace BriviRo.Tests
             }
             // 日本語.lang は既定の日本語のまま
             ApplicationData japanese = new ApplicationData();
-            Assert.True(japanese.ReadLanguageData(READ_LANGUAGE.KSC_KSCAS_ALL_P));
+            Assert.True(japanese.ReadLanguageData(READ_LANGUAGE.ALL));
             Assert.All(Texts(japanese.m_language_data.m_language_data_briviro), text => Assert.Equal(text.GetValue(new LanguageData_BriviRo()), text.GetValue(japanese.m_language_data.m_language_data_briviro)));
         }
 
@@ -88,7 +88,7 @@ namespace BriviRo.Tests
                     ApplicationData application_data = new ApplicationData();
                     application_data.m_setting_data.m_language = language;
 
-                    Assert.False(application_data.ReadLanguageData(READ_LANGUAGE.KSC_KSCAS_ALL_P));
+                    Assert.False(application_data.ReadLanguageData(READ_LANGUAGE.ALL));
 
                     Assert.Equal(new LanguageData_AllPlace().m_cancel, application_data.m_language_data.m_language_data_all_place.m_cancel);
                     Assert.Null(application_data.m_language_data.m_language_data_briviro);
