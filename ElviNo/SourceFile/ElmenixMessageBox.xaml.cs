@@ -343,10 +343,10 @@ namespace ElviNo.SourceFile
 
             try
             {
-                ElmenixMessageBox km = new ElmenixMessageBox();
+                ElmenixMessageBox elmenix_message_box = new ElmenixMessageBox();
                 // ShowDialog blocks until the box closes, so the m_result read next is final.
-                km.ShowDialog();
-                result = km.m_result;
+                elmenix_message_box.ShowDialog();
+                result = elmenix_message_box.m_result;
             }
             catch
             {
@@ -367,9 +367,9 @@ namespace ElviNo.SourceFile
             try
             {
                 // parent_window defaults to null, which centres the box on the screen.
-                ElmenixMessageBox km = new ElmenixMessageBox(title, message, button, parent_window);
-                km.ShowDialog();
-                result = km.m_result;
+                ElmenixMessageBox elmenix_message_box = new ElmenixMessageBox(title, message, button, parent_window);
+                elmenix_message_box.ShowDialog();
+                result = elmenix_message_box.m_result;
             }
             catch
             {

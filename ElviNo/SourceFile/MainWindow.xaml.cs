@@ -58,16 +58,16 @@ namespace ElviNo.SourceFile
                 // 各種初期設定。
                 //
                 {
-                    string setting_file_path = null;
+                    string setting_file_name = null;
 
                     //アプリケーションパスを取得。
                     m_application_data.GetApplicationFolderPath();
 
-                    //設定ファイルパスを取得。
-                    setting_file_path = m_application_data.GetSettingFileName();
+                    //設定ファイル名を取得。
+                    setting_file_name = m_application_data.GetSettingFileName();
 
                     //設定ファイルが存在する場合は、起動処理を開始する。
-                    if (null != setting_file_path)
+                    if (null != setting_file_name)
                     {
                         // Settings and language are read before the message box captions are set,
                         // so every later error box uses the loaded words. wait_time is reused
