@@ -70,10 +70,9 @@ namespace BriviRo.SourceFile
             bool result = false;
             try
             {
-                string key_name = CommonData.m_registry_install_information;
-                using (RegistryKey keyUn = Registry.LocalMachine.OpenSubKey(key_name))
+                using (RegistryKey uninstall_key = Registry.LocalMachine.OpenSubKey(CommonData.m_registry_install_information))
                 {
-                    if (null != keyUn)
+                    if (null != uninstall_key)
                     {
                         result = true;
                     }

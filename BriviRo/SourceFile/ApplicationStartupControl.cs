@@ -327,9 +327,8 @@ namespace BriviRo.SourceFile
             bool result = false;
             try
             {
-                List<StartupInformation> psi = StartupControl.GetRegisterStartup();
                 List<ApplicationStartupInformation> new_asi = new List<ApplicationStartupInformation>();
-                foreach (StartupInformation si in psi)
+                foreach (StartupInformation si in StartupControl.GetRegisterStartup())
                 {
                     ApplicationStartupInformation asi = new ApplicationStartupInformation();
                     asi.Copy(si);
