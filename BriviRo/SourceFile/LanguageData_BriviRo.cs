@@ -59,7 +59,7 @@ namespace BriviRo.SourceFile
         /// <summary>CPU使用率</summary>
         public string m_cpu_utilization = "CPU使用率";
 
-        // SortListEdit のＵＩテキスト。
+        // 項目の追加と修正 (StartupAdditionModifyWindow) などのＵＩテキスト。
         /// <summary>適用</summary>
         public string m_application = "適用";
         /// <summary>追加</summary>
@@ -135,7 +135,7 @@ namespace BriviRo.SourceFile
         /// <summary>ソフトウェアスタートアップ無効化</summary>
         public string m_software_startup_disabled = "ソフトウェアスタートアップ無効化";
 
-        // BriviRoListView のＵＩテキスト。
+        // スタートアップ項目の一覧 (ControlPageMain) のＵＩテキスト。
         /// <summary>
         /// このソフトウェアを管理者として実行しておく必要があります。
         /// </summary>
